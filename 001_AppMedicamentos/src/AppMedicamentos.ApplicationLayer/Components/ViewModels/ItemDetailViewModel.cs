@@ -1,0 +1,14 @@
+using AppMedicamentos.Models;
+
+namespace AppMedicamentos.ViewModels
+{
+    public class ItemDetailViewModel : BaseViewModel
+    {
+        public Item Item { get; set; }
+        public ItemDetailViewModel(Item item = null)
+        {
+            Title = item?.Text;
+            Item = item;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace AppMedicamentos.Interface
+{
+    public interface IAnalyticsManager
+    {
+        IAnalyticsManager InitWithId(string analyticsId);
+        void TrackScreen(ScreenName screen);
+    }
+
+    public enum ScreenName
+    {
+        Login,
+        Main
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace AppMedicamentos.Interface
+{
+    public interface ICentralViewModel
+    {
+        Task InitializateViewModel();
+    }
+}

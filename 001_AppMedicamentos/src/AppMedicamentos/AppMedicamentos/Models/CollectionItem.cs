@@ -1,0 +1,8 @@
+namespace AppMedicamentos.Models
+{
+    public enum MenuItemType
+    {
+        Browse,
+        About
+    }
+}

@@ -1,0 +1,12 @@
+namespace AppMedicamentos.ViewModels
+{
+    public class TurnDetailViewModel
+    {
+
+        #region Constructor
+        public TurnDetailViewModel()
+        {
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,29 @@
+namespace AppMedicamentos.Soporte.Framework.Enumerators
+{
+    public enum EnumKeyConfigApp
+    {
+        MODULE_TURNS,
+        MODULE_ORDER,
+        SECTION_DRUGSTORE,
+        CREATE_ORDER,
+        GET_ORDER,
+        CREATE_TURN,
+        GET_TURN,
+        IS_STABLE_TURN,
+        IS_STABLE_DRUGSTORE,
+        RECOVERY_PASSWORD_URL,
+        URL_ORDERMEDBACKEND_LOGIN,
+        URL_ORDER_GET_GROUP_ORDERS,
+        URL_ORDER_DELETE_ADRESS,
+        URL_ORDER_CUSTOMDELIVERY,
+        URL_PATIENT_LOGIN,
+        URL_PATIENT_NOTIFICATIONS_PUT,
+        URL_NOTIFIER_LOGIN,
+        URL_NOTIFIER_GETALL,
+        GET_FORMULA_TYPESTATUS,
+        GET_EMAIL_WILLCARD_TURN,
+        ACTIVE_WILLCARD_TURN_PATRON,
+        URL_PRE_SCHUDULE_TURN,
+        URL_BUY_MEDICINE_THROUGH_PORTAL,
+    }
+}

@@ -1,0 +1,12 @@
+namespace AppMedicamentos.Soporte.Framework.Enumerators
+{
+    public enum EnumTypeConsult
+    {
+        Order = 1,
+
+        Turn,
+        
+        Mix,
+        
+    }
+}
