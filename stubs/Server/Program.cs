@@ -1,3 +1,2 @@
-// Stand-in for the pharmacy's backend (see README.md).
-var app = WebApplication.CreateBuilder(args).Build();
-app.Run();
+// Stand-in for the pharmacy's backend (see README.md): `dotnet run --project stubs/Server [-- --urls http://127.0.0.1:PORT]`.
+AppMedicamentos.Server.ServerApp.Build(args).Run();
