@@ -10,7 +10,6 @@ namespace AppMedicamentos.ViewModels
     using System.Runtime.CompilerServices;
     using System.Threading.Tasks;
     using System.Windows.Input;
-    using AppMedicamentos.Annotations;
     using AppMedicamentos.Models;
     using AppMedicamentos.Soporte.Framework.Constants;
 
@@ -192,10 +191,10 @@ namespace AppMedicamentos.ViewModels
 
             switch (polices)
             {
-                case EnumPolicies.TERMINOS:
+                case EnumPolicies.TerminosCondiciones:
                     messageName = "TITULO_TERMINOS";
                     break;
-                case EnumPolicies.HABEAS:
+                case EnumPolicies.HabeasData:
                     messageName = "TITULO_HABEAS";
                     break;
                 default:
@@ -219,7 +218,7 @@ namespace AppMedicamentos.ViewModels
 
             switch (polices)
             {
-                case EnumPolicies.TERMINOS:
+                case EnumPolicies.TerminosCondiciones:
                     message = await contentService.GetMessageByName("TERMINOS_PARRAFO1");
                     pathParagraph1 = message.Content;
                     message = await contentService.GetMessageByName("TERMINOS_PARRAFO2");
@@ -231,7 +230,7 @@ namespace AppMedicamentos.ViewModels
                     message = await contentService.GetMessageByName("TERMINOS_PARRAFO5");
                     pathParagraph5 = message.Content;
                     break;
-                case EnumPolicies.HABEAS:
+                case EnumPolicies.HabeasData:
                     message = await contentService.GetMessageByName("HABEAS_PARRAFO1");
                     pathParagraph1 = message.Content;
                     message = await contentService.GetMessageByName("HABEAS_PARRAFO2");

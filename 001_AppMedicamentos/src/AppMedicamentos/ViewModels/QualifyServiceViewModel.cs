@@ -13,7 +13,6 @@ namespace AppMedicamentos.ViewModels
     using System.Runtime.CompilerServices;
     using System.Threading.Tasks;
     using System.Windows.Input;
-    using AppMedicamentos.Annotations;
 
     public class QualifyServiceViewModel: BaseViewModel
     {

@@ -5,7 +5,6 @@ namespace AppMedicamentos.ViewModels
 {
     using System.Runtime.CompilerServices;
     using System.Windows.Input;
-    using AppMedicamentos.Annotations;
 
     public class ShowMessageViewModel: BaseViewModel
     {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using AppMedicamentos.Annotations;
 using AppMedicamentos.Helpers;
 using AppMedicamentos.Models;
 using AppMedicamentos.Models.Orders;

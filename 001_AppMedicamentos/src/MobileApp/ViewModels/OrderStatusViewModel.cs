@@ -4,10 +4,8 @@ using AppMedicamentos.Soporte.Framework.Constants;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using AppMedicamentos.ViewModels.SharedViewModels;
 using Xamarin.Forms;
 using AppMedicamentos.Views.Orders;
-using AppMedicamentos.Views.SharedPage;
 using AppMedicamentos.ViewModels.Orders;
 using AppMedicamentos.Soporte.Framework.Enumerators;
 using AppMedicamentos.APIModels;
@@ -50,7 +48,7 @@ namespace AppMedicamentos.ViewModels
         /// </summary>
         public async Task InitializeViewModel()
         {
-            MessagesHelper.LoadActivityIndicator(is_enabled: true);
+            MessagesHelper.LoadActivityIndicator(action: true);
 
            
             try
@@ -77,7 +75,7 @@ namespace AppMedicamentos.ViewModels
                 await MainViewModel.GetInstance().NavigationHandler.PopAsync(true);
             }
             
-            MessagesHelper.LoadActivityIndicator(is_enabled: false);
+            MessagesHelper.LoadActivityIndicator(action: false);
         }
     }
 }

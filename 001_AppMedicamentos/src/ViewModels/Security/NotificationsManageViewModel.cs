@@ -3,7 +3,6 @@ using AppMedicamentos.Interface;
 using AppMedicamentos.Models;
 using AppMedicamentos.Models.Security;
 using AppMedicamentos.Services;
-using AppMedicamentos.Soporte.Framework.APIResult;
 using AppMedicamentos.Soporte.Framework.Constants;
 using AppMedicamentos.Soporte.Framework.Enumerators;
 using AppMedicamentos.APIModels;

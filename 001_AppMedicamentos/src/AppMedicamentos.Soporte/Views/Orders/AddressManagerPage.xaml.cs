@@ -109,7 +109,7 @@ namespace AppMedicamentos.Views.Orders
                 }
                 else
                 {
-                    ResultMessage messages = await contentService.GetMessageByName("LISTA_VALID_SELECCION");
+                    MessageCMSModel messages = await contentService.GetMessageByName("LISTA_VALID_SELECCION");
                     await MessagesHelper.ShowMessage(String.Format(messages.Content, "el departamento"), "Alerta", "Aceptar");
 
                 }

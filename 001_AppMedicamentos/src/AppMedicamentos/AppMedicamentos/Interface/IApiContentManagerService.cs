@@ -10,5 +10,6 @@ namespace AppMedicamentos.Interface
         Task<MessageCMSModel> GetMessageByName(string name_id);
         Task<List<ImagesCMSModel>> GetImageAll();
         Task<ImagesCMSModel> GetImageByName(string name_id);
+        Task<MessageCMSModel> GetContentMessage(int idMessage);
     }
 }

@@ -6,7 +6,7 @@ namespace AppMedicamentos.Interface
 {
     public interface ILog
     {
-        Task TraceLogError(string message, Exception exception = null);
+        Task<bool> TraceLogError(string message, Exception exception = null);
         Task TraceLogWarn(string message);
         Task TraceLogInfo(string message);
 

@@ -28,7 +28,7 @@ namespace AppMedicamentos.ViewModels
 
         private async void GetItemSelected(object obj)
         {
-            AppMedicamentos.Helpers.MessagesHelper.LoadActivityIndicator();
+            AppMedicamentos.Helpers.MessagesHelper.LoadActivityIndicator(true);
 
             switch (Convert.ToInt32(obj))
             {

@@ -138,7 +138,7 @@ namespace AppMedicamentos.ViewModels.Orders
 
                     url = await this.mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.URL_BASE_WS_Address_DeleteAddress);
                     string urlAction = string.Format(url, idAdress);
-                    APIResultRoot result = await this.apiService.DeleteDirect<APIResultRoot>(urlAction, token);
+                    APIResponse result = await this.apiService.DeleteDirect<APIResultRoot>(urlAction, token);
                     if (result.IsSuccess)
                     {
                         AddressItemViewModel addressDeleted = this.mainViewModel.ProfileManagement.AddressList.FirstOrDefault(s => s.IdAddress.Equals(idAdress));

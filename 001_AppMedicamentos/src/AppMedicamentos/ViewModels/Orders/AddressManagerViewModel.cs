@@ -8,7 +8,6 @@ using AppMedicamentos.Interface;
 using AppMedicamentos.Models;
 using AppMedicamentos.Services;
 using AppMedicamentos.Soporte.Framework.Enumerators;
-using AppMedicamentos.Soporte.Framework.Util;
 using AppMedicamentos.APIModels;
 using Newtonsoft.Json;
 using AppMedicamentos.Soporte.Framework.Constants;
@@ -295,7 +294,7 @@ namespace AppMedicamentos.ViewModels.Orders
                     mainViewModel.OrderMake2.AddressList2.Add(responseAddress);
                 }
 
-                mainViewModel.OrderMake2.RefreshAddress();
+                mainViewModel.OrderMake2.RefreshAddress(null);
                 mainViewModel.OrderMake2.SelectedAddress = responseAddress;
             }
             else
@@ -354,7 +353,7 @@ namespace AppMedicamentos.ViewModels.Orders
                 updatedAddressList.RemoveAt(index);
                 updatedAddressList.Insert(index, targetAddress);
                 mainViewModel.OrderMake2.AddressList2 = updatedAddressList;
-                mainViewModel.OrderMake2.RefreshAddress();
+                mainViewModel.OrderMake2.RefreshAddress(null);
             }
             else
             {

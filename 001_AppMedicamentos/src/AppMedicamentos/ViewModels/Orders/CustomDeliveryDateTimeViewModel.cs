@@ -4,7 +4,6 @@ using AppMedicamentos.Models;
 using AppMedicamentos.Models.Orders;
 using AppMedicamentos.Services;
 using AppMedicamentos.Soporte.Framework.Enumerators;
-using AppMedicamentos.Soporte.Framework.Extension;
 using AppMedicamentos.Views.Orders;
 using Xamarin.Forms;
 using System;

@@ -4,7 +4,7 @@ using AppMedicamentos.Models;
 using AppMedicamentos.Models.Orders;
 using AppMedicamentos.Services;
 using AppMedicamentos.Soporte.Framework.Constants;
-using AppMedicamentos.Views.Medicines;
+using AppMedicamentos.APIModels;
 using AppMedicamentos.Views.Orders;
 using System;
 using System.Linq;

@@ -19,7 +19,7 @@ namespace AppMedicamentos.Views.Orders
         {
             InitializeComponent();
             _mainViewModel = MainViewModel.GetInstance();
-            mnuMainMenu.SelectIconActive(EnumPages.orders);
+            mnuMainMenu.SelectIconActive(EnumPages.Orders);
         }
         #endregion
 

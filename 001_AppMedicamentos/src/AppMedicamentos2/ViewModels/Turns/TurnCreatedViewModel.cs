@@ -3,7 +3,6 @@ using AppMedicamentos.Interface;
 using AppMedicamentos.Models;
 using AppMedicamentos.Services;
 using AppMedicamentos.Soporte.Framework.Constants;
-using AppMedicamentos.Views.Validation;
 using System.Windows.Input;
 using Xamarin.Forms;
 using System;

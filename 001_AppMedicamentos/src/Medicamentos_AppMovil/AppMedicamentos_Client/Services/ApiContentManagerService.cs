@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using AppMedicamentos.Interface;
 using AppMedicamentos.Models;
 using AppMedicamentos.Soporte.Framework.Constants;
+using AppMedicamentos.Soporte.Framework.Enumerators;
 
 namespace AppMedicamentos.Services
 {
@@ -75,6 +76,14 @@ namespace AppMedicamentos.Services
                 string.Format(_urls.PARAMETERS_CMS, "medicines/restimages/getbynameid"), data);
 
             return response;
+        }
+
+        /// <summary>
+        /// Mensaje del CMS por su número en EnumCMSMessagesResources (el nombre del enumerado es el name_id)
+        /// </summary>
+        public async Task<MessageCMSModel> GetContentMessage(int idMessage)
+        {
+            return await GetMessageByName(((EnumCMSMessagesResources)idMessage).ToString());
         }
     }
 }

@@ -9,6 +9,8 @@ namespace AppMedicamentos.Soporte.Framework.Enumerators
         RotativeToRight=2,
 
         RotativeToLeft=3,
+
+        Right=4,
     }
 
 }

@@ -7,5 +7,8 @@ namespace AppMedicamentos.Soporte.Framework.Enumerators
         Mediun,
         Large,
         Big,
+        ExtraSmall,
+        Medium,
+        ExtraLarge,
     }
 }

@@ -3,8 +3,6 @@ using AppMedicamentos.Interface;
 using AppMedicamentos.Models;
 using AppMedicamentos.Soporte.Framework.Constants;
 using AppMedicamentos.Soporte.Framework.Enumerators;
-using AppMedicamentos.Soporte.UI.Xamarin.Behaviors;
-using AppMedicamentos.Soporte.UI.Xamarin.Validations;
 using AppMedicamentos.ViewModels.Orders;
 using AppMedicamentos.Views.Orders;
 using System;

@@ -28,42 +28,42 @@ namespace AppMedicamentos.ViewModels
             {
                 new MenuItemViewModel
                 {
-                  Page = EnumPages.ORDER_MAKE,
+                  Page = EnumPages.OrderMake,
                   MenuTitle = "Realice",
                   MenuDetail = "Un pedido",
                   Image = "TextOrange.png"
                 },
                 new MenuItemViewModel
                 {
-                  Page = EnumPages.ORDER_STATUS_LIST,
+                  Page = EnumPages.OrderStatus,
                   MenuTitle = "Consulta",
                   MenuDetail = "Estados de pedidos",
                   Image = "MotoBlue.png"
                 },
                  new MenuItemViewModel
                 {
-                  Page = EnumPages.TURN_CREATE,
+                  Page = EnumPages.TurnCreate,
                   MenuTitle = "Crea",
                   MenuDetail = "Turno",
                   Image = "TimeGreen.png"
                 },
                   new MenuItemViewModel
                 {
-                  Page = EnumPages.TURN_SEARCH,
+                  Page = EnumPages.Turn,
                   MenuTitle = "Consulta y cancela",
                   MenuDetail = "Turnos",
                   Image = "ticket.png"
                 },
                    new MenuItemViewModel
                 {
-                  Page = EnumPages.ADMIN_PROFILE,
+                  Page = EnumPages.AdminProfile,
                   MenuTitle = "Información",
                   MenuDetail = "Personal",
                   Image = "ContactYellow.png"
                 },
                    new MenuItemViewModel
                 {
-                  Page = EnumPages.CLOSE_SESSION,
+                  Page = EnumPages.CloseSession,
                   MenuTitle = "Cerrar",
                   MenuDetail = "Sesión",
                   Image = "CloseSession.png"

@@ -4,6 +4,7 @@ using AppMedicamentos.Models;
 using AppMedicamentos.Services;
 using AppMedicamentos.Soporte.Framework.Constants;
 using AppMedicamentos.Soporte.Framework.Enumerators;
+using AppMedicamentos.ViewModels.Orders;
 using AppMedicamentos.Views.Orders;
 using System;
 using System.Collections.Generic;

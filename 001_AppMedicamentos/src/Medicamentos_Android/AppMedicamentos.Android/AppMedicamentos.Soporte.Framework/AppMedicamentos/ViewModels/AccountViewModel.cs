@@ -262,13 +262,13 @@ namespace AppMedicamentos.ViewModels
 
         private void ClickHabeas(object obj)
         {
-            MainViewModel.GetInstance().Policies = new PolicesViewModel(EnumPolicies.Habeas);
+            MainViewModel.GetInstance().Policies = new PolicesViewModel(EnumPolicies.HabeasData);
             Application.Current.MainPage.Navigation.PushAsync(new PolicesPage(), true);
         }
 
         private void ClickTerminos(object obj)
         {
-            MainViewModel.GetInstance().Policies = new PolicesViewModel(EnumPolicies.Terminos);
+            MainViewModel.GetInstance().Policies = new PolicesViewModel(EnumPolicies.TerminosCondiciones);
             Application.Current.MainPage.Navigation.PushAsync(new PolicesPage(), true);
         }
 

@@ -9,7 +9,7 @@ namespace AppMedicamentos.Views.Security {
         public AdminProfilePage() {
             InitializeComponent();
             this.mainViewModel = ViewModels.MainViewModel.GetInstance();
-            mnuMainMenu.SelectIconActive(Soporte.Framework.Enumerators.EnumPages.AdminProflie);
+            mnuMainMenu.SelectIconActive(Soporte.Framework.Enumerators.EnumPages.AdminProfile);
         }
         
         protected override async void OnAppearing() {

@@ -4,7 +4,6 @@ using AppMedicamentos.Interface;
 using AppMedicamentos.Models;
 using AppMedicamentos.Services;
 using AppMedicamentos.Soporte.Framework.Constants;
-using AppMedicamentos.Soporte.Framework.Exceptions;
 using AppMedicamentos.ViewModels.Orders;
 using AppMedicamentos.Views.Orders;
 using System;

@@ -1,0 +1,9 @@
+namespace AppMedicamentos.APIModels.ElectronicFormula
+{
+    /// <summary>
+    /// Paciente de la prescripción (la aplicación no lee ninguno de sus datos)
+    /// </summary>
+    public class Paciente
+    {
+    }
+}
