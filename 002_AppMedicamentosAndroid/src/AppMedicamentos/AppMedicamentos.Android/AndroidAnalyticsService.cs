@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using System.Linq;
+
+using AppMedicamentos.Droid;
+using AppMedicamentos.Interface;
+
+using Xamarin.Forms.StandIn;
+
+[assembly: Xamarin.Forms.Dependency(typeof(AndroidAnalyticsService))]
+namespace AppMedicamentos.Droid
+{
+    // Analítica (tipo Firebase) en el teléfono sustituto: cada evento queda en el registro del dispositivo.
+    public class AndroidAnalyticsService : IAnalyticsService
+    {
+        public void LogEvent(string eventId)
+        {
+            Phone.Record(Phone.Log, eventId);
+        }
+
+        public void LogEvent(string eventId, string paramName, string value)
+        {
+            LogEvent(eventId, new Dictionary<string, string> { { paramName, value } });
+        }
+
+        public void LogEvent(string eventId, IDictionary<string, string> parameters)
+        {
+            Phone.Record(Phone.Log, eventId, string.Join(", ", parameters.Select(p => $"{p.Key}={p.Value}")));
+        }
+    }
+}
