@@ -1,5 +1,5 @@
 using AppMedicamentos.Controls;
-using AppMedicamentos.ServiceContracts.Enum;
+using AppMedicamentos.Soporte.Framework.Enumerators;
 using AppMedicamentos.ViewModels;
 using System;
 using Xamarin.Forms;
@@ -13,10 +13,27 @@ namespace AppMedicamentos.Views.Orders
         private Label lblComments;
         private Label lblCommentsOrder;
         private ToolbarButton mnuMainMenu;
+        MainViewModel mainViewModel;
 
         public OrderStatusDetailPage()
         {
             InitializeComponent();
+            mainViewModel = MainViewModel.GetInstance();
+            mnuMainMenu.SelectIconActive(EnumPages.OrderStatusDetail);
+            Title = mainViewModel.OrderStatusDetail.Title;
+        }
+
+        protected async override void OnAppearing()
+        {
+            base.OnAppearing();
+            //Visibility MenuOrder
+            var MenuOrder = mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.MenuOrder);
+            mnuMainMenu.IsOrderVisible = MenuOrder.Equals("1") ? true : false;
+
+            //Visibility boton adquirir turno
+            var TurnActive = mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.ParamActiveTemporal);
+            var activeTurns = TurnActive.Equals("1") ? mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.MenuTurn) : await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.MenuTurn);
+            mnuMainMenu.IsTurnVisible = activeTurns.Equals("1") ? true : false;
         }
 
         private void InitializeComponent()
@@ -327,5 +344,94 @@ namespace AppMedicamentos.Views.Orders
             list.SetBinding(ListView.ItemsSourceProperty, new Binding(itemsPath, BindingMode.OneWay));
             return list;
         }
+
+        #region TEMPLATES
+
+        private class PicturesTemplate
+        {
+            public OrderStatusDetailPage root;
+
+            public object LoadDataTemplate()
+            {
+                var watchMenuItem = new MenuItem { Text = "Ver" };
+                watchMenuItem.SetBinding(MenuItem.CommandProperty, "WatchFileCommand");
+                watchMenuItem.SetBinding(MenuItem.CommandParameterProperty, ".");
+
+                var tapGesture = new TapGestureRecognizer();
+                tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, "WatchFileCommand");
+                tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+
+                var fileNameLabel = new Label
+                {
+                    FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
+                    TextColor = root.GetBlueDarkColor()
+                };
+                fileNameLabel.SetBinding(Label.TextProperty, "FileName");
+
+                var frame = CreateItemFrame();
+                frame.GestureRecognizers.Add(tapGesture);
+                frame.Content = fileNameLabel;
+
+                var cell = new ViewCell { View = frame };
+                cell.ContextActions.Add(watchMenuItem);
+                return cell;
+            }
+        }
+
+        private class ElectronicFormulasTemplate
+        {
+            public OrderStatusDetailPage root;
+
+            public object LoadDataTemplate()
+            {
+                var tapGesture = new TapGestureRecognizer();
+                tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, "WatchElectronicFormulaCommand");
+                tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+
+                var numberSpan = new Span();
+                numberSpan.SetBinding(Span.TextProperty, new Binding("Number", BindingMode.OneWay));
+
+                var formattedText = new FormattedString();
+                formattedText.Spans.Add(new Span { Text = "Fórmula #" });
+                formattedText.Spans.Add(numberSpan);
+
+                var formulaLabel = new Label
+                {
+                    FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
+                    TextColor = root.GetBlueDarkColor(),
+                    FormattedText = formattedText
+                };
+
+                var frame = CreateItemFrame();
+                frame.GestureRecognizers.Add(tapGesture);
+                frame.Content = formulaLabel;
+
+                return new ViewCell { View = frame };
+            }
+        }
+
+        private static Frame CreateItemFrame()
+        {
+            return new Frame
+            {
+                BackgroundColor = Color.FromRgb(219, 219, 219),
+                CornerRadius = 20f,
+                HasShadow = true,
+                Margin = new Thickness(5)
+            };
+        }
+
+        private Color GetBlueDarkColor()
+        {
+            object value;
+            if (Resources != null && Resources.TryGetValue("BlueDarkColor", out value))
+            {
+                return (Color)value;
+            }
+
+            return (Color)Application.Current.Resources["BlueDarkColor"];
+        }
+
+        #endregion
     }
 }

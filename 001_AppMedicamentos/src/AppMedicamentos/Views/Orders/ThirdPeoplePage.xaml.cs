@@ -14,6 +14,10 @@ namespace AppMedicamentos.Views.Orders
     public partial class ThirdPeoplePage : ContentPage
     {
         private MainViewModel mainViewModel;
+        private Color colorOriginal;
+        private Color colorIsBad;
+        private Color colorIsOk;
+        private Color colorIsWritering;
 
         public ThirdPeoplePage()
         {

@@ -204,6 +204,8 @@ namespace AppMedicamentos.Soporte.Framework.Constants
 
         public string CONTROLLER_TURN_CANCEL => "cancel";
 
+        public string CONTROLLER_TURN_CREATE => "create";
+
         public string CONTROLLER_TURN_GET_OFFICES => "offices";
 
         public string PARAMETERS_TURN_GET_OFFICES => "?entityId={0}&epsId={1}&cityId={2}&hasGps={3}&latitude={4}&longitude={5}";

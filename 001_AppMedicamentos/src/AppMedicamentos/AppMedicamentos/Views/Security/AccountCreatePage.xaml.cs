@@ -14,6 +14,10 @@ namespace AppMedicamentos.Views.Security
         #region Miembro de Datos
 
         MainViewModel mainViewModel;
+        Color colorOriginal;
+        Color colorIsBad;
+        Color colorIsOk;
+        Color colorIsWritering;
 		#endregion
 
 		public AccountCreatePage()

@@ -55,6 +55,10 @@ namespace AppMedicamentos.Controls
             get => (bool)GetValue(IsRequiredProperty);
         }
 
+        private Color colorOriginal;
+        private Color colorIsBad;
+        private Color colorIsOk;
+        private Color colorIsWritering;
 
 
         public CustomEditor()

@@ -1,11 +1,11 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace AppMedicamentos.Views.Security {
+namespace AppMedicamentos.Views.Orders {
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class RecoveredPasswordPage : global::Xamarin.Forms.ContentPage {
+    public partial class OrderCreatedPage : global::Xamarin.Forms.ContentPage {
         
-        public RecoveredPasswordPage() {
+        public OrderCreatedPage() {
             this.InitializeComponent();
         }
     }

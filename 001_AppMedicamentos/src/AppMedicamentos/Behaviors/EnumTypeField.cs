@@ -1,0 +1,10 @@
+namespace AppMedicamentos.Behaviors
+{
+    /// <summary>
+    /// Tipo de dato de un campo de texto.
+    /// </summary>
+    public enum EnumTypeField
+    {
+        Celphone = 0,
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace AppMedicamentos.Views.Turns
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TurnCreatedPage : ContentPage
+    {
+        public TurnCreatedPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
