@@ -36,7 +36,7 @@ namespace Xamarin.Forms
         public int NumberOfTapsRequired { get => (int)GetValue(NumberOfTapsRequiredProperty); set => SetValue(NumberOfTapsRequiredProperty, value); }
 
         /// <summary>The user tapped sender: runs Command (if it can execute) and raises Tapped.</summary>
-        internal void SendTapped(View sender)
+        internal void SendTapped(Element sender)
         {
             object parameter = CommandParameter;
             var command = Command;

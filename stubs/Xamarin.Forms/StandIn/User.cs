@@ -9,10 +9,15 @@ namespace Xamarin.Forms.StandIn
     public static class User
     {
         /// <summary>Taps view: each of its TapGestureRecognizers runs its Command and raises Tapped.</summary>
-        public static void Tap(View view)
+        public static void Tap(View view) => Tap(view, view.GestureRecognizers);
+
+        /// <summary>Taps span in its label's text, the same way.</summary>
+        public static void Tap(Span span) => Tap(span, span.GestureRecognizers);
+
+        private static void Tap(Element element, IList<IGestureRecognizer> recognizers)
         {
-            foreach (var recognizer in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
-                recognizer.SendTapped(view);
+            foreach (var recognizer in recognizers.OfType<TapGestureRecognizer>().ToList())
+                recognizer.SendTapped(element);
         }
 
         /// <summary>Clicks button (nothing happens when it is disabled): Clicked, then its Command.</summary>

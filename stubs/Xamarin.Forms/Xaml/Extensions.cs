@@ -23,20 +23,4 @@ namespace Xamarin.Forms.Xaml
             }
         }
     }
-
-    /// <summary>Builds an element tree from XAML onto an existing root.</summary>
-    internal static class XamlLoader
-    {
-        /// <summary>
-        /// PART 2 (not written yet): parse xaml and build it onto view: elements through their xmlns, attributes and
-        /// property elements converted with ValueConverter, content properties, attached properties, markup
-        /// extensions ({StaticResource} falling back to Application.Current.Resources, {x:Static}, {Binding} through
-        /// SetBinding, IMarkupExtension), x:Key resources, x:Name registered in a Internals.NameScope set on view
-        /// (NameScope.SetNameScope), events wired to the code-behind's methods, DataTemplate kept as
-        /// new DataTemplate(() => build its content).
-        /// </summary>
-        internal static void Load(object view, string xaml)
-        {
-        }
-    }
 }
