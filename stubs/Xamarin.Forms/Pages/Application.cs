@@ -38,6 +38,9 @@ namespace Xamarin.Forms
             get => mainPage;
             set => Navigate(() =>
             {
+                // the modal pages belong to the old root's navigation: a new root starts without them
+                modalStack.ForEach(Release);
+                modalStack.Clear();
                 Release(mainPage);
                 mainPage = value;
                 Adopt(value);

@@ -1,0 +1,238 @@
+using AppMedicamentos.Controls;
+using AppMedicamentos.Views;
+using AppMedicamentos.Views.Security;
+using Xamarin.Forms;
+using Xamarin.Forms.StandIn;
+using Xunit;
+using User = Xamarin.Forms.StandIn.User;
+
+namespace AppMedicamentos.Tests
+{
+    /// <summary>Jobs 1 to 8: open the app, intro, log in, complete the patient, create an account, policies,
+    /// forgotten password, log out.</summary>
+    public class StartAndAccountTests : AppTest
+    {
+        // The sample user of stubs/Server/data.json
+        private const string Document = "1020304050";
+        private const string Password = "Clave.2020";
+        private const string Cedula = "Cédula ciudadanía";
+
+        public StartAndAccountTests(AppFixture fixture) : base(fixture)
+        {
+        }
+
+        private string Message(string name) => Fixture.Store.Messages[name];
+
+        /// <summary>Logs in the sample user on a fresh install and walks past the intro to the home page.</summary>
+        private HomePage LogInPastIntro()
+        {
+            LogIn(Start(), Cedula, Document, Password);
+            var intro = WaitForPage<CarouselPage>();
+            TapText(intro, "Saltar intro");
+            return WaitForPage<HomePage>();
+        }
+
+        [Fact]
+        public void Open_FreshInstallShowsLogin_SavedSessionOpensHomeWithTheUser()
+        {
+            Assert.IsType<LoginPage>(Start());
+
+            LogInPastIntro();
+            var saved = File.ReadAllText(Fixture.AppFile(Session));
+            Assert.DoesNotContain(Document, saved);
+
+            var home = Start(freshInstall: false);
+            Assert.IsType<HomePage>(home);
+            var user = Fixture.Store.FindUser(Document + "_2");
+            Assert.Equal(user.GivenName + " " + user.Surname, Named<Label>(home, "lblGiveName").Text);
+            // the store's page can't be reached here: the version check logs it and the app goes on
+            Assert.Contains(Fixture.Store.Logs, l => l.Messages.Contains("ultima versión"));
+        }
+
+        [Fact]
+        public void Open_WithoutBackend_ShowsTheRetryMessage()
+        {
+            var host = typeof(AppMedicamentos.AndroidHost.Launcher).Assembly.Location;
+            var start = new System.Diagnostics.ProcessStartInfo("dotnet", $"\"{host}\" 3") { RedirectStandardOutput = true };
+            start.Environment["APPMEDICAMENTOS_API_URL"] = "http://127.0.0.1:9/";
+            using var phone = System.Diagnostics.Process.Start(start);
+            var output = phone.StandardOutput.ReadToEnd();
+            phone.WaitForExit();
+
+            Assert.Contains("Al parecer no hay una conexión estable, se intentará nuevamente", output);
+            Assert.Contains("Not settled", output);
+        }
+
+        [Fact]
+        public void Intro_StepsForwardAndBack_ThenHome_NotShownAgain()
+        {
+            LogIn(Start(), Cedula, Document, Password);
+            var intro = WaitForPage<CarouselPage>();
+            var steps = AppMedicamentos.ViewModels.MainViewModel.GetInstance().Carousel;
+            Assert.Equal(Message("INTRO_STEP1_TITLE"), steps.TitleMessage);
+
+            User.Click(ButtonWithText(intro, "Siguiente"));
+            User.Click(ButtonWithText(intro, "Siguiente"));
+            Assert.Equal(Message("INTRO_STEP3_TITLE"), steps.TitleMessage);
+            Assert.True(ButtonWithText(intro, "Comenzar ahora").IsVisible);
+            User.Click(ButtonWithText(intro, "Anterior"));
+            Assert.Equal(Message("INTRO_STEP2_TITLE"), steps.TitleMessage);
+            Assert.False(ButtonWithText(intro, "Comenzar ahora").IsVisible);
+            User.Click(ButtonWithText(intro, "Siguiente"));
+            User.Click(ButtonWithText(intro, "Comenzar ahora"));
+            WaitForPage<HomePage>();
+
+            Assert.IsType<HomePage>(Start(freshInstall: false));
+            Assert.DoesNotContain(Phone.History, s => s.Kind == Phone.Page && s.Title == nameof(CarouselPage));
+        }
+
+        [Fact]
+        public void LogIn_OpensHomeAndRegistersThePushTag()
+        {
+            LogInPastIntro();
+
+            Assert.Contains(Phone.History, s => s.Kind == Phone.PushTag && s.Text == Document + "_CC");
+            Assert.True(File.Exists(Fixture.AppFile(Session)));
+        }
+
+        [Fact]
+        public void LogIn_WrongPasswordOrEmptyField_ShowsLoginFailed()
+        {
+            var login = Start();
+            LogIn(login, Cedula, Document, "Otra.2020");
+            WaitForAlert(Message("INGRESO_FALLIDO"));
+
+            var shown = Phone.History.Count;
+            Type(login, "txtPassword", "");
+            User.Click(ButtonWithText(login, "Continuar"));
+            WaitForAlert(Message("INGRESO_FALLIDO"), shown);
+            Assert.IsType<LoginPage>(Phone.CurrentPage);
+        }
+
+        [Fact]
+        public void LogIn_WithoutPatientRecord_CompletesThePatientThenHome()
+        {
+            Fixture.Store.Users.Add(new AppMedicamentos.Server.User
+            {
+                UserName = "5566778899_2", Password = Password, GivenName = "Ana", Surname = "Ríos",
+                IdentificationType = "CC", Identification = "5566778899", Email = "", Cellphone = "3001234567"
+            });
+            LogIn(Start(), Cedula, "5566778899", Password);
+            var patient = WaitForPage<PatientCreatePage>();
+
+            Type(patient, "txtLastName", "Ríos");
+            Type(patient, "txtEmail", "ana.rios@correo.co");
+            patient.FindByName<CustomRenderEntry>("txtPhone").Text = "3001234567";
+            User.Click(ButtonWithText(patient, "Actualizar"));
+            WaitForAlert("El campo Nombres es requerido.");
+
+            Type(patient, "txtName", "Ana María");
+            User.Click(ButtonWithText(patient, "Actualizar"));
+            Until(() => Phone.CurrentPage is HomePage || Phone.CurrentPage is CarouselPage, "home");
+
+            var stored = Fixture.Store.FindPatient("CC", "5566778899");
+            Assert.Equal("Ana María", stored.Name);
+            Assert.Equal("ana.rios@correo.co", stored.Email);
+            Assert.Equal("3001234567", stored.Phone);
+        }
+
+        /// <summary>Fills the first step of the account creation and goes on to the password page.</summary>
+        private AccountCreatePasswordPage CreateAccountFirstStep(string document)
+        {
+            TapText(Start(), "Crear cuenta");
+            var account = WaitForPage<AccountCreatePage>();
+            Type(account, "txtName", "Luis");
+            Type(account, "txtLastName", "Gómez");
+            Type(account, "txtEmail", "luis.gomez@correo.co");
+            Pick(account, "ddlIdentificationType", Cedula);
+            Type(account, "txtIdentification", document);
+            account.FindByName<CustomRenderEntry>("txtPhone").Text = "3109876543";
+            User.Click(ButtonWithText(account, "Continuar"));
+            return WaitForPage<AccountCreatePasswordPage>();
+        }
+
+        [Fact]
+        public void CreateAccount_TwoSteps_ThenAccountCreatedAndIntro()
+        {
+            var passwords = CreateAccountFirstStep("7788990011");
+            Type(passwords, "txtPassword", "Nueva.2021");
+            Type(passwords, "txtPasswordReplay", "Nueva.2021");
+            User.Click(ButtonWithText(passwords, "Crear cuenta"));
+
+            var created = WaitForPage<AccountCreatedPage>();
+            var user = Fixture.Store.FindUser("7788990011_2");
+            Assert.Equal("Nueva.2021", user.Password);
+            Assert.Equal("Luis", Fixture.Store.FindPatient("CC", "7788990011").Name);
+
+            User.Click(ButtonWithText(created, "Conocer más"));
+            WaitForPage<CarouselPage>();
+        }
+
+        [Fact]
+        public void CreateAccount_RefusesDifferentOrWeakPasswordsAndAnExistingUser()
+        {
+            var passwords = CreateAccountFirstStep(Document);
+            Type(passwords, "txtPassword", "Nueva.2021");
+            Type(passwords, "txtPasswordReplay", "Nueva.2022");
+            User.Click(ButtonWithText(passwords, "Crear cuenta"));
+            WaitForAlert(Message("CONTRASEÑAS_NO_COINCIDEN"));
+
+            var shown = Phone.History.Count;
+            Type(passwords, "txtPassword", "nueva");
+            Type(passwords, "txtPasswordReplay", "nueva");
+            User.Click(ButtonWithText(passwords, "Crear cuenta"));
+            WaitForAlert(Message("REQUISITOS_CONTRASEÑA"), shown);
+
+            shown = Phone.History.Count;
+            Type(passwords, "txtPassword", "Nueva.2021");
+            Type(passwords, "txtPasswordReplay", "Nueva.2021");
+            User.Click(ButtonWithText(passwords, "Crear cuenta"));
+            WaitForAlert(Message("USUARIO_EXISTE"), shown);
+            Assert.Equal(Password, Fixture.Store.FindUser(Document + "_2").Password);
+        }
+
+        [Fact]
+        public void Policies_TermsAndHabeasLinksOpenTheirTexts()
+        {
+            var passwords = CreateAccountFirstStep("1122334455");
+            var sentence = Message("ACEPTAR_TERMINOS_POLITICAS1").Split('|');
+
+            TapText(passwords, sentence[1]);
+            var terms = WaitForPage<PolicesPage>();
+            Until(() => User.Descendants(terms).OfType<Span>().Any(s => s.Text == Message("TERMINOS_PARRAFO1")), "terms");
+            Assert.Equal(Message("TITULO_TERMINOS"), terms.FindByName<Label>("lblTitle").Text);
+
+            passwords.Navigation.PopAsync();
+            TapText(passwords, sentence[3]);
+            var habeas = WaitForPage<PolicesPage>();
+            Until(() => habeas.FindByName<Label>("lblTitle").Text == Message("TITULO_HABEAS"), "habeas");
+        }
+
+        [Fact]
+        public void ForgotPassword_OpensTheRecoveryPage()
+        {
+            TapText(Start(), "¿Olvidaste tu contraseña?");
+
+            Until(() => Phone.History.Any(s => s.Kind == Phone.Uri), "a page opened");
+            var url = Phone.History.Last(s => s.Kind == Phone.Uri).Title;
+            Assert.Equal(Fixture.Server.Urls.First() + "/web/recuperar-contrasena", url);
+        }
+
+        [Fact]
+        public void LogOut_AfterConfirming_ClosesTheSessionAndShowsLogin()
+        {
+            var home = LogInPastIntro();
+            User.Tap(home.FindByName<ToolbarButton>("mnuMainMenu").FindByName<StackLayout>("stlProfile"));
+            var profile = WaitForPage<AdminProfilePage>();
+            var sessions = Fixture.Store.Sessions.Count;
+
+            Phone.Answer("Sí");
+            TapText(profile, "Cerrar sesión");
+
+            WaitForAlert("La sesión ha sido cerrada con éxito.");
+            WaitForPage<LoginPage>();
+            Assert.False(File.Exists(Fixture.AppFile(Session)));
+            Assert.Equal(sessions - 1, Fixture.Store.Sessions.Count);
+        }
+    }
+}
