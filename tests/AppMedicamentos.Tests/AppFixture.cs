@@ -108,16 +108,18 @@ namespace AppMedicamentos.Tests
         /// <summary>Taps what shows text: the span, or the nearest tappable view holding the label.</summary>
         protected static void TapText(Element page, string text)
         {
-            var span = User.Descendants(page).OfType<Span>().FirstOrDefault(s => s.Text == text && s.GestureRecognizers.Any());
-            if (span != null)
+            Element shown = null;
+            Until(() => (shown = User.Descendants(page).FirstOrDefault(e =>
+                      e is Span span ? span.Text == text && span.GestureRecognizers.Any() : e is Label label && (label.Text ?? "").Trim() == text)) != null,
+                  "the text " + text);
+            if (shown is Span tappedSpan)
             {
-                User.Tap(span);
+                User.Tap(tappedSpan);
                 return;
             }
-            Element element = User.Descendants(page).OfType<Label>().First(l => (l.Text ?? "").Trim() == text);
-            while (!(element is View view && view.GestureRecognizers.Any()))
-                element = element.Parent;
-            User.Tap((View)element);
+            while (!(shown is View view && view.GestureRecognizers.Any()))
+                shown = shown.Parent;
+            User.Tap((View)shown);
         }
 
         /// <summary>Types into an entry of the page, as the user does.</summary>

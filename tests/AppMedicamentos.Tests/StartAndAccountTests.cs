@@ -121,12 +121,15 @@ namespace AppMedicamentos.Tests
             var patient = WaitForPage<PatientCreatePage>();
 
             Type(patient, "txtLastName", "Ríos");
-            Type(patient, "txtEmail", "ana.rios@correo.co");
+            Type(patient, "txtEmail", "ana.rios@correo");
             patient.FindByName<CustomRenderEntry>("txtPhone").Text = "3001234567";
             User.Click(ButtonWithText(patient, "Actualizar"));
-            WaitForAlert("El campo Nombres es requerido.");
+            var alert = WaitForAlert("El campo Nombres es requerido.");
+            Assert.Contains("El valor de Correo electrónico es incorrecto", alert.Text);
+            Assert.DoesNotContain("Apellidos", alert.Text);
 
             Type(patient, "txtName", "Ana María");
+            Type(patient, "txtEmail", "ana.rios@correo.co");
             User.Click(ButtonWithText(patient, "Actualizar"));
             Until(() => Phone.CurrentPage is HomePage || Phone.CurrentPage is CarouselPage, "home");
 
