@@ -169,6 +169,14 @@ namespace AppMedicamentos.Tests
 
             User.Click(ButtonWithText(created, "Conocer más"));
             WaitForPage<CarouselPage>();
+
+            // the new account logs in with its password, and only with it
+            var login = Start();
+            LogIn(login, Cedula, "7788990011", "Nueva.2020");
+            WaitForAlert(Message("INGRESO_FALLIDO"));
+            Type(login, "txtPassword", "Nueva.2021");
+            User.Click(ButtonWithText(login, "Continuar"));
+            WaitForPage<CarouselPage>();
         }
 
         [Fact]
