@@ -24,7 +24,7 @@ public static class StartEndpoints
             return Results.Ok(new { Parameter = parameter == null ? null : ForCaller(parameter, request) });
         });
 
-        // CMS messages (no token): POST form name_id=<NAME>, or all of them
+        // CMS messages (no token): POST form name_id=<NAME>
         app.MapPost("/api/cms/content/medicines/restmessage/getbynameid", async (HttpRequest request, Store store) =>
         {
             if (!request.HasFormContentType)
@@ -34,8 +34,6 @@ public static class StartEndpoints
                 ? Results.Ok(new { NameId = name, Content = content })
                 : Results.NotFound(new { Message = $"No existe el mensaje {name}" });
         });
-        app.MapGet("/api/cms/content/medicines/restmessage/getall", (Store store) =>
-            Results.Ok(store.Messages.Select(m => new { NameId = m.Key, Content = m.Value })));
 
         // Log service (no token): POST {"Url","Messages",...}, kept in memory
         app.MapPost("/api/logs", async (HttpRequest request, Store store) =>

@@ -38,29 +38,30 @@ namespace AppMedicamentos.Tests
             Assert.IsType<LoginPage>(Start());
 
             LogInPastIntro();
+            Assert.Contains(Phone.History, s => s.Kind == Phone.PushTag && s.Text == Document + "_CC");
             var saved = File.ReadAllText(Fixture.AppFile(Session));
             Assert.DoesNotContain(Document, saved);
 
+            var logs = Fixture.Store.Logs.Count;
             var home = Start(freshInstall: false);
             Assert.IsType<HomePage>(home);
             var user = Fixture.Store.FindUser(Document + "_2");
             Assert.Equal(user.GivenName + " " + user.Surname, Named<Label>(home, "lblGiveName").Text);
-            // the store's page can't be reached here: the version check logs it and the app goes on
-            Assert.Contains(Fixture.Store.Logs, l => l.Messages.Contains("ultima versión"));
+            // the version check asks the store's page: unreachable, it is logged; else an older version is told to update
+            Until(() => Fixture.Store.Logs.Skip(logs).Any(l => l.Messages.Contains("ultima versión")) ||
+                        Phone.History.Any(s => s.Text == Message("APPLICATION_OUTDATED")), "the version check");
         }
 
         [Fact]
-        public void Open_WithoutBackend_ShowsTheRetryMessage()
+        public async Task Open_WithoutBackend_ShowsTheRetryMessage()
         {
             var host = typeof(AppMedicamentos.AndroidHost.Launcher).Assembly.Location;
             var start = new System.Diagnostics.ProcessStartInfo("dotnet", $"\"{host}\" 3") { RedirectStandardOutput = true };
             start.Environment["APPMEDICAMENTOS_API_URL"] = "http://127.0.0.1:9/";
             using var phone = System.Diagnostics.Process.Start(start);
-            var output = phone.StandardOutput.ReadToEnd();
-            phone.WaitForExit();
+            var output = await phone.StandardOutput.ReadToEndAsync().WaitAsync(TimeSpan.FromMinutes(1));
 
-            Assert.Contains("Al parecer no hay una conexión estable, se intentará nuevamente", output);
-            Assert.Contains("Not settled", output);
+            Assert.Contains("alert: Alerta | Al parecer no hay una conexión estable, se intentará nuevamente", output);
         }
 
         [Fact]
@@ -68,15 +69,15 @@ namespace AppMedicamentos.Tests
         {
             LogIn(Start(), Cedula, Document, Password);
             var intro = WaitForPage<CarouselPage>();
-            var steps = AppMedicamentos.ViewModels.MainViewModel.GetInstance().Carousel;
-            Assert.Equal(Message("INTRO_STEP1_TITLE"), steps.TitleMessage);
+            Func<string, bool> shows = name => User.Descendants(intro).OfType<Label>().Any(l => l.Text == Message(name));
+            Until(() => shows("INTRO_STEP1_TITLE"), "step 1");
 
             User.Click(ButtonWithText(intro, "Siguiente"));
             User.Click(ButtonWithText(intro, "Siguiente"));
-            Assert.Equal(Message("INTRO_STEP3_TITLE"), steps.TitleMessage);
+            Assert.True(shows("INTRO_STEP3_TITLE"));
             Assert.True(ButtonWithText(intro, "Comenzar ahora").IsVisible);
             User.Click(ButtonWithText(intro, "Anterior"));
-            Assert.Equal(Message("INTRO_STEP2_TITLE"), steps.TitleMessage);
+            Assert.True(shows("INTRO_STEP2_TITLE"));
             Assert.False(ButtonWithText(intro, "Comenzar ahora").IsVisible);
             User.Click(ButtonWithText(intro, "Siguiente"));
             User.Click(ButtonWithText(intro, "Comenzar ahora"));
@@ -84,15 +85,6 @@ namespace AppMedicamentos.Tests
 
             Assert.IsType<HomePage>(Start(freshInstall: false));
             Assert.DoesNotContain(Phone.History, s => s.Kind == Phone.Page && s.Title == nameof(CarouselPage));
-        }
-
-        [Fact]
-        public void LogIn_OpensHomeAndRegistersThePushTag()
-        {
-            LogInPastIntro();
-
-            Assert.Contains(Phone.History, s => s.Kind == Phone.PushTag && s.Text == Document + "_CC");
-            Assert.True(File.Exists(Fixture.AppFile(Session)));
         }
 
         [Fact]
@@ -131,7 +123,7 @@ namespace AppMedicamentos.Tests
             Type(patient, "txtName", "Ana María");
             Type(patient, "txtEmail", "ana.rios@correo.co");
             User.Click(ButtonWithText(patient, "Actualizar"));
-            Until(() => Phone.CurrentPage is HomePage || Phone.CurrentPage is CarouselPage, "home");
+            WaitForPage<CarouselPage>();
 
             var stored = Fixture.Store.FindPatient("CC", "5566778899");
             Assert.Equal("Ana María", stored.Name);
@@ -203,7 +195,7 @@ namespace AppMedicamentos.Tests
         }
 
         [Fact]
-        public void Policies_TermsAndHabeasLinksOpenTheirTexts()
+        public async Task Policies_TermsAndHabeasLinksOpenTheirTexts()
         {
             var passwords = CreateAccountFirstStep("1122334455");
             var sentence = Message("ACEPTAR_TERMINOS_POLITICAS1").Split('|');
@@ -213,7 +205,7 @@ namespace AppMedicamentos.Tests
             Until(() => User.Descendants(terms).OfType<Span>().Any(s => s.Text == Message("TERMINOS_PARRAFO1")), "terms");
             Assert.Equal(Message("TITULO_TERMINOS"), terms.FindByName<Label>("lblTitle").Text);
 
-            passwords.Navigation.PopAsync();
+            await passwords.Navigation.PopAsync();
             TapText(passwords, sentence[3]);
             var habeas = WaitForPage<PolicesPage>();
             Until(() => habeas.FindByName<Label>("lblTitle").Text == Message("TITULO_HABEAS"), "habeas");

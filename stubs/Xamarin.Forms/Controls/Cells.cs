@@ -1,4 +1,4 @@
-// Stands in for Xamarin.Forms.Cell, ViewCell, TextCell, ImageCell, BaseMenuItem and MenuItem: the rows of a ListView.
+// Stands in for Xamarin.Forms.Cell, ViewCell, TextCell, ImageCell and MenuItem: the rows of a ListView.
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
@@ -45,11 +45,7 @@ namespace Xamarin.Forms
         public ImageSource ImageSource { get => (ImageSource)GetValue(ImageSourceProperty); set => SetValue(ImageSourceProperty, value); }
     }
 
-    public class BaseMenuItem : Element
-    {
-    }
-
-    public class MenuItem : BaseMenuItem
+    public class MenuItem : Element
     {
         public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(MenuItem));
         public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(MenuItem));

@@ -34,13 +34,8 @@ namespace Xamarin.Forms
 
     public class ItemTappedEventArgs : EventArgs
     {
-        public ItemTappedEventArgs(object group, object item)
-        {
-            Group = group;
-            Item = item;
-        }
+        public ItemTappedEventArgs(object item) => Item = item;
 
-        public object Group { get; }
         public object Item { get; }
     }
 
@@ -87,14 +82,14 @@ namespace Xamarin.Forms
             get { lock (cellsGate) return cells.ToList(); }
         }
 
-        /// <summary>Makes one cell per item from ItemTemplate (a TextCell with the item's text when there is none).</summary>
+        /// <summary>Makes one cell per item from ItemTemplate.</summary>
         internal override void RealizeItems()
         {
             var template = ItemTemplate;
             var made = new List<Cell>();
             foreach (var item in ItemsSource?.Cast<object>().ToList() ?? new List<object>())
             {
-                var cell = template != null ? template.CreateContent() as Cell : new TextCell { Text = item?.ToString() };
+                var cell = template?.CreateContent() as Cell;
                 if (cell == null) continue;
                 cell.BindingContext = item;
                 made.Add(cell);
@@ -113,7 +108,7 @@ namespace Xamarin.Forms
         internal void NotifyRowTapped(object item)
         {
             if (SelectionMode != ListViewSelectionMode.None) SelectedItem = item;
-            ItemTapped?.Invoke(this, new ItemTappedEventArgs(null, item));
+            ItemTapped?.Invoke(this, new ItemTappedEventArgs(item));
         }
 
         internal override IEnumerable<Element> LogicalChildren =>

@@ -1,18 +1,12 @@
 // Stands in for Xamarin.Forms.Behavior and Behavior<T>: what VisualElement.Behaviors holds (the app's own behaviors
-// derive from Behavior<T>); attaching calls OnAttachedTo, removing calls OnDetachingFrom.
+// derive from Behavior<T>); attaching calls OnAttachedTo.
 namespace Xamarin.Forms
 {
     public abstract class Behavior : BindableObject
     {
         internal void AttachTo(BindableObject bindable) => OnAttachedTo(bindable);
 
-        internal void DetachFrom(BindableObject bindable) => OnDetachingFrom(bindable);
-
         protected virtual void OnAttachedTo(BindableObject bindable)
-        {
-        }
-
-        protected virtual void OnDetachingFrom(BindableObject bindable)
         {
         }
     }
@@ -27,12 +21,6 @@ namespace Xamarin.Forms
 
         protected virtual void OnAttachedTo(T bindable)
         {
-        }
-
-        protected override void OnDetachingFrom(BindableObject bindable)
-        {
-            OnDetachingFrom((T)bindable);
-            base.OnDetachingFrom(bindable);
         }
 
         protected virtual void OnDetachingFrom(T bindable)

@@ -19,8 +19,6 @@ namespace Xamarin.Forms
         private object inheritedContext;
 
         public event PropertyChangedEventHandler PropertyChanged;
-        public event PropertyChangingEventHandler PropertyChanging;
-        public event EventHandler BindingContextChanged;
 
         public object BindingContext
         {
@@ -54,8 +52,6 @@ namespace Xamarin.Forms
         {
             if (property == null) throw new ArgumentNullException(nameof(property));
             if (property.CoerceValue != null) value = property.CoerceValue(this, value);
-            if (property.ValidateValue != null && !property.ValidateValue(this, value))
-                throw new ArgumentException($"Value is an invalid value for {property.PropertyName}", nameof(value));
             object old;
             lock (gate)
             {
@@ -66,8 +62,6 @@ namespace Xamarin.Forms
                     return;
                 }
             }
-            property.PropertyChanging?.Invoke(this, old, value);
-            OnPropertyChanging(property.PropertyName);
             lock (gate) values[property] = value;
             Changed(property, old, value);
             if (!fromBinding) GetBindingExpression(property)?.TargetChanged();
@@ -94,7 +88,6 @@ namespace Xamarin.Forms
             // A binding on BindingContext itself reads the inherited context.
             GetBindingExpression(BindingContextProperty)?.Apply(context);
             if (own || ReferenceEquals(old, context)) return;
-            OnPropertyChanging(nameof(BindingContext));
             OnPropertyChanged(nameof(BindingContext));
             BindingContextDidChange();
         }
@@ -105,7 +98,6 @@ namespace Xamarin.Forms
             foreach (var binding in Bindings())
                 if (binding.Property != BindingContextProperty) binding.Apply(context);
             PropagateBindingContext(context);
-            OnBindingContextChanged();
         }
 
         internal virtual void PropagateBindingContext(object context)
@@ -139,19 +131,13 @@ namespace Xamarin.Forms
             lock (gate) return bindings.Values.ToList();
         }
 
-        protected virtual void OnBindingContextChanged() => BindingContextChanged?.Invoke(this, EventArgs.Empty);
-
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null) =>
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-
-        protected virtual void OnPropertyChanging([CallerMemberName] string propertyName = null) =>
-            PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
     }
 
     public static class BindableObjectExtensions
     {
-        public static void SetBinding(this BindableObject self, BindableProperty targetProperty, string path,
-            BindingMode mode = BindingMode.Default, IValueConverter converter = null, string stringFormat = null) =>
-            self.SetBinding(targetProperty, new Binding(path, mode, converter, stringFormat: stringFormat));
+        public static void SetBinding(this BindableObject self, BindableProperty targetProperty, string path) =>
+            self.SetBinding(targetProperty, new Binding(path));
     }
 }

@@ -65,7 +65,7 @@ namespace Xamarin.Forms
                 for (int i = 0; i < parts.Length && current != null; i++)
                 {
                     string part = parts[i].Trim();
-                    if (mode != BindingMode.OneTime && current is INotifyPropertyChanged notifier) Subscribe(notifier, part);
+                    if (current is INotifyPropertyChanged notifier) Subscribe(notifier, part);
                     var property = FindProperty(current.GetType(), part);
                     if (property == null) return; // camino que no existe: el destino no cambia
                     if (i == parts.Length - 1)
@@ -81,15 +81,11 @@ namespace Xamarin.Forms
                 if (initial) TargetChanged();
                 return;
             }
-            if (mode == BindingMode.OneTime && !initial) return;
             SetTarget(current);
         }
 
         private void SetTarget(object value)
         {
-            var binding = Binding as Binding;
-            if (binding?.Converter != null)
-                value = binding.Converter.Convert(value, Property.ReturnType, binding.ConverterParameter, CultureInfo.CurrentUICulture);
             if (Binding.StringFormat != null) value = string.Format(CultureInfo.CurrentCulture, Binding.StringFormat, value);
             if (value == null && Property.ReturnType.IsValueType) value = Property.DefaultValue;
             if (ValueConverter.TryConvert(value, Property.ReturnType, out var converted))
@@ -110,9 +106,6 @@ namespace Xamarin.Forms
             }
             if (owner == null || property?.GetSetMethod() == null) return;
             object value = target.GetValue(Property);
-            var binding = Binding as Binding;
-            if (binding?.Converter != null)
-                value = binding.Converter.ConvertBack(value, property.PropertyType, binding.ConverterParameter, CultureInfo.CurrentUICulture);
             if (ValueConverter.TryConvert(value, property.PropertyType, out var converted)) property.SetValue(owner, converted);
         }
 

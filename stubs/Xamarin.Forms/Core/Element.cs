@@ -20,16 +20,10 @@ namespace Xamarin.Forms
             set
             {
                 if (ReferenceEquals(parent, value)) return;
-                OnPropertyChanging();
                 parent = value;
                 if (value != null) SetInheritedBindingContext(value.BindingContext);
-                OnParentSet();
                 OnPropertyChanged();
             }
-        }
-
-        protected virtual void OnParentSet()
-        {
         }
 
         /// <summary>The children that take this element's BindingContext (content, children, cells, spans...).</summary>
@@ -85,11 +79,6 @@ namespace Xamarin.Forms.Internals
                 if (names.ContainsKey(name)) throw new ArgumentException($"An element with the name \"{name}\" already exists in this NameScope");
                 names[name] = scopedElement;
             }
-        }
-
-        public void UnregisterName(string name)
-        {
-            lock (names) names.Remove(name);
         }
 
         public object FindByName(string name)

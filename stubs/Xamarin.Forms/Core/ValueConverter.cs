@@ -94,7 +94,6 @@ namespace Xamarin.Forms
                 switch (numbers.Length)
                 {
                     case 1: result = new Thickness(numbers[0]); return true;
-                    case 2: result = new Thickness(numbers[0], numbers[1], numbers[0], numbers[1]); return true;
                     case 4: result = new Thickness(numbers[0], numbers[1], numbers[2], numbers[3]); return true;
                 }
                 return false;
@@ -123,7 +122,7 @@ namespace Xamarin.Forms
                 var pieces = text.Split(',');
                 result = new Button.ButtonContentLayout(
                     (Button.ButtonContentLayout.ImagePosition)Enum.Parse(typeof(Button.ButtonContentLayout.ImagePosition), pieces[0].Trim(), true),
-                    pieces.Length > 1 ? double.Parse(pieces[1], inv) : 10);
+                    double.Parse(pieces[1], inv));
                 return true;
             }
             if (type == typeof(Font))

@@ -52,7 +52,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty ScaleProperty = BindableProperty.Create(nameof(Scale), typeof(double), typeof(VisualElement), 1d);
         public static readonly BindableProperty RotationProperty = BindableProperty.Create(nameof(Rotation), typeof(double), typeof(VisualElement), 0d);
         public static readonly BindableProperty TranslationYProperty = BindableProperty.Create(nameof(TranslationY), typeof(double), typeof(VisualElement), 0d);
-        public static readonly BindableProperty IsFocusedProperty = BindableProperty.Create(nameof(IsFocused), typeof(bool), typeof(VisualElement), false);
 
         private static readonly object focusGate = new object();
         private static VisualElement focusedElement;
@@ -74,7 +73,6 @@ namespace Xamarin.Forms
         public double Scale { get => (double)GetValue(ScaleProperty); set => SetValue(ScaleProperty, value); }
         public double Rotation { get => (double)GetValue(RotationProperty); set => SetValue(RotationProperty, value); }
         public double TranslationY { get => (double)GetValue(TranslationYProperty); set => SetValue(TranslationYProperty, value); }
-        public bool IsFocused => (bool)GetValue(IsFocusedProperty);
 
         public ResourceDictionary Resources
         {
@@ -82,7 +80,7 @@ namespace Xamarin.Forms
             set => resources = value;
         }
 
-        /// <summary>The behaviors attached to this element (attached on Add, detached on Remove).</summary>
+        /// <summary>The behaviors attached to this element (attached on Add).</summary>
         public IList<Behavior> Behaviors => behaviors ?? (behaviors = new BehaviorList(this));
 
         /// <summary>Gives this element the focus (the one that had it loses it): raises Unfocused there and Focused here.</summary>
@@ -96,14 +94,12 @@ namespace Xamarin.Forms
                 focusedElement = this;
             }
             previous?.LoseFocus();
-            SetValue(IsFocusedProperty, true);
             Focused?.Invoke(this, new FocusEventArgs(this, true));
             return true;
         }
 
         private void LoseFocus()
         {
-            SetValue(IsFocusedProperty, false);
             Unfocused?.Invoke(this, new FocusEventArgs(this, false));
         }
 
@@ -117,18 +113,6 @@ namespace Xamarin.Forms
             {
                 base.InsertItem(index, item);
                 item.AttachTo(owner);
-            }
-
-            protected override void RemoveItem(int index)
-            {
-                this[index].DetachFrom(owner);
-                base.RemoveItem(index);
-            }
-
-            protected override void ClearItems()
-            {
-                foreach (var item in this.ToList()) item.DetachFrom(owner);
-                base.ClearItems();
             }
         }
     }

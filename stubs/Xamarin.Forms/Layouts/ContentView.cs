@@ -1,14 +1,10 @@
-// Stands in for Xamarin.Forms.TemplatedView, ContentView and Frame: a view with one Content view.
+// Stands in for Xamarin.Forms.ContentView and Frame: a view with one Content view.
 using System.Collections.Generic;
 using System.Linq;
 
 namespace Xamarin.Forms
 {
-    public class TemplatedView : Layout
-    {
-    }
-
-    public class ContentView : TemplatedView
+    public class ContentView : Layout
     {
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ContentView),
             propertyChanged: (b, o, n) => SwapChild((Element)b, o, n));

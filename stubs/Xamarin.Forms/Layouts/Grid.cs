@@ -45,19 +45,9 @@ namespace Xamarin.Forms
             set => SetValue(ColumnDefinitionsProperty, value);
         }
 
-        public static int GetRow(BindableObject bindable) => (int)bindable.GetValue(RowProperty);
-
         public static void SetRow(BindableObject bindable, int value) => bindable.SetValue(RowProperty, value);
 
-        public static int GetColumn(BindableObject bindable) => (int)bindable.GetValue(ColumnProperty);
-
         public static void SetColumn(BindableObject bindable, int value) => bindable.SetValue(ColumnProperty, value);
-
-        public static int GetRowSpan(BindableObject bindable) => (int)bindable.GetValue(RowSpanProperty);
-
-        public static void SetRowSpan(BindableObject bindable, int value) => bindable.SetValue(RowSpanProperty, value);
-
-        public static int GetColumnSpan(BindableObject bindable) => (int)bindable.GetValue(ColumnSpanProperty);
 
         public static void SetColumnSpan(BindableObject bindable, int value) => bindable.SetValue(ColumnSpanProperty, value);
 
@@ -91,15 +81,11 @@ namespace Xamarin.Forms
         public GridLength Width { get => (GridLength)GetValue(WidthProperty); set => SetValue(WidthProperty, value); }
     }
 
-    public class DefinitionCollection<T> : Collection<T> where T : BindableObject
+    public sealed class RowDefinitionCollection : Collection<RowDefinition>
     {
     }
 
-    public sealed class RowDefinitionCollection : DefinitionCollection<RowDefinition>
-    {
-    }
-
-    public sealed class ColumnDefinitionCollection : DefinitionCollection<ColumnDefinition>
+    public sealed class ColumnDefinitionCollection : Collection<ColumnDefinition>
     {
     }
 }

@@ -11,21 +11,11 @@ namespace Xamarin.Forms
             BindableProperty.CreateAttached("WidthConstraint", typeof(Constraint), typeof(RelativeLayout));
         public static readonly BindableProperty HeightConstraintProperty =
             BindableProperty.CreateAttached("HeightConstraint", typeof(Constraint), typeof(RelativeLayout));
-
-        public static Constraint GetWidthConstraint(BindableObject bindable) => (Constraint)bindable.GetValue(WidthConstraintProperty);
-
-        public static void SetWidthConstraint(BindableObject bindable, Constraint value) => bindable.SetValue(WidthConstraintProperty, value);
-
-        public static Constraint GetHeightConstraint(BindableObject bindable) => (Constraint)bindable.GetValue(HeightConstraintProperty);
-
-        public static void SetHeightConstraint(BindableObject bindable, Constraint value) => bindable.SetValue(HeightConstraintProperty, value);
     }
 
     public enum ConstraintType
     {
         RelativeToParent,
-        RelativeToView,
-        Constant,
     }
 
     /// <summary>A size taken from the parent layout; nothing is laid out here, so it is only kept.</summary>

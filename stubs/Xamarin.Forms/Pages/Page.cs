@@ -1,4 +1,4 @@
-// Stands in for Xamarin.Forms.Page, TemplatedPage and ContentPage: a screen. OnAppearing/OnDisappearing run when it
+// Stands in for Xamarin.Forms.Page and ContentPage: a screen. OnAppearing/OnDisappearing run when it
 // becomes / stops being the page the user sees; DisplayAlert is the phone's dialog (recorded by StandIn.Phone).
 using System.Collections.Generic;
 using System.Linq;
@@ -45,11 +45,7 @@ namespace Xamarin.Forms
         internal virtual Page VisiblePage => this;
     }
 
-    public class TemplatedPage : Page
-    {
-    }
-
-    public class ContentPage : TemplatedPage
+    public class ContentPage : Page
     {
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ContentPage),
             propertyChanged: (b, o, n) => ContentView.SwapChild((Element)b, o, n));

@@ -1,7 +1,6 @@
 // Stands in for Xamarin.Forms.Animation, Easing and ViewExtensions: nothing is drawn over time, so an animation
 // runs its callbacks once with their end values and is complete.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -18,41 +17,31 @@ namespace Xamarin.Forms
         }
     }
 
-    public class Animation : IEnumerable
+    public class Animation
     {
         private readonly Action<double> callback;
         private readonly double end = 1;
-        private readonly Action finished;
         private readonly List<Animation> children = new List<Animation>();
 
         public Animation()
         {
         }
 
-        public Animation(Action<double> callback, double start = 0, double end = 1, Easing easing = null, Action finished = null)
+        public Animation(Action<double> callback, double start = 0, double end = 1, Easing easing = null)
         {
             this.callback = callback;
             this.end = end;
-            this.finished = finished;
         }
 
         public void Add(double beginAt, double finishAt, Animation animation) => children.Add(animation);
 
-        public void Commit(IAnimatable owner, string name, uint rate = 16, uint length = 250, Easing easing = null,
-            Action<double, bool> finished = null, Func<bool> repeat = null)
-        {
-            RunToEnd();
-            finished?.Invoke(1, false);
-        }
+        public void Commit(IAnimatable owner, string name, uint rate = 16, uint length = 250) => RunToEnd();
 
         private void RunToEnd()
         {
             callback?.Invoke(end);
             foreach (var child in children) child.RunToEnd();
-            finished?.Invoke();
         }
-
-        public IEnumerator GetEnumerator() => children.GetEnumerator();
     }
 
     public static class ViewExtensions

@@ -1,4 +1,4 @@
-// Stands in for Xamarin.Forms.DependencyService, DependencyAttribute and DependencyFetchTarget: Get<T>() finds the
+// Stands in for Xamarin.Forms.DependencyService and DependencyAttribute: Get<T>() finds the
 // classes registered with [assembly: Xamarin.Forms.Dependency(typeof(X))] in the assemblies loaded so far.
 using System;
 using System.Collections.Generic;
@@ -8,12 +8,6 @@ using System.Reflection;
 
 namespace Xamarin.Forms
 {
-    public enum DependencyFetchTarget
-    {
-        GlobalInstance,
-        NewInstance,
-    }
-
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     public class DependencyAttribute : Attribute
     {
@@ -29,8 +23,8 @@ namespace Xamarin.Forms
         private static readonly List<Type> implementors = new List<Type>();
         private static readonly Dictionary<Type, object> globalInstances = new Dictionary<Type, object>();
 
-        /// <summary>An implementation of T (one shared instance, or a new one); null when none is registered.</summary>
-        public static T Get<T>(DependencyFetchTarget fetchTarget = DependencyFetchTarget.GlobalInstance) where T : class
+        /// <summary>An implementation of T (one shared instance); null when none is registered.</summary>
+        public static T Get<T>() where T : class
         {
             lock (gate)
             {
@@ -47,7 +41,6 @@ namespace Xamarin.Forms
                 }
                 var type = implementors.FirstOrDefault(t => typeof(T).IsAssignableFrom(t));
                 if (type == null) return null;
-                if (fetchTarget == DependencyFetchTarget.NewInstance) return (T)Activator.CreateInstance(type);
                 if (!globalInstances.TryGetValue(type, out var instance)) globalInstances[type] = instance = Activator.CreateInstance(type);
                 return (T)instance;
             }

@@ -5,7 +5,7 @@ using System.Globalization;
 
 namespace Xamarin.Forms
 {
-    public struct Color : IEquatable<Color>
+    public struct Color
     {
         private readonly bool isDefault;
 
@@ -53,17 +53,6 @@ namespace Xamarin.Forms
             color.isDefault
                 ? System.Drawing.Color.Empty
                 : System.Drawing.Color.FromArgb(Byte(color.A), Byte(color.R), Byte(color.G), Byte(color.B));
-
-        public bool Equals(Color other) =>
-            isDefault == other.isDefault && R == other.R && G == other.G && B == other.B && A == other.A;
-
-        public override bool Equals(object obj) => obj is Color other && Equals(other);
-
-        public override int GetHashCode() => (R, G, B, A, isDefault).GetHashCode();
-
-        public static bool operator ==(Color a, Color b) => a.Equals(b);
-
-        public static bool operator !=(Color a, Color b) => !a.Equals(b);
 
         public override string ToString() =>
             isDefault ? "Default" : $"#{Byte(A):X2}{Byte(R):X2}{Byte(G):X2}{Byte(B):X2}";

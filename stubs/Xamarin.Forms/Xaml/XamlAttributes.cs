@@ -1,4 +1,4 @@
-// Stands in for Xamarin.Forms.Xaml.XamlCompilationAttribute, XamlCompilationOptions, XamlFilePathAttribute and
+// Stands in for Xamarin.Forms.Xaml.XamlCompilationAttribute, XamlCompilationOptions and
 // IMarkupExtension (markup extensions the XAML uses, e.g. ConstraintExpression).
 using System;
 
@@ -7,7 +7,6 @@ namespace Xamarin.Forms.Xaml
     [Flags]
     public enum XamlCompilationOptions
     {
-        Skip = 1,
         Compile = 2,
     }
 
@@ -17,14 +16,6 @@ namespace Xamarin.Forms.Xaml
         public XamlCompilationAttribute(XamlCompilationOptions xamlCompilationOptions) => XamlCompilationOptions = xamlCompilationOptions;
 
         public XamlCompilationOptions XamlCompilationOptions { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
-    public sealed class XamlFilePathAttribute : Attribute
-    {
-        public XamlFilePathAttribute(string filePath = "") => FilePath = filePath;
-
-        public string FilePath { get; }
     }
 
     public interface IMarkupExtension

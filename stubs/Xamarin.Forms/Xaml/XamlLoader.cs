@@ -36,7 +36,7 @@ namespace Xamarin.Forms.Xaml
 
         private static readonly Dictionary<string, Type> XTypes = new Dictionary<string, Type>
         {
-            { "String", typeof(string) }, { "Int32", typeof(int) }, { "Double", typeof(double) }, { "Boolean", typeof(bool) },
+            { "String", typeof(string) },
         };
 
         private static readonly Dictionary<string, Type> AppTypes = new Dictionary<string, Type>();
@@ -137,7 +137,7 @@ namespace Xamarin.Forms.Xaml
                 Wire(target, evt, text);
                 return;
             }
-            object value = text.StartsWith("{}") ? text.Substring(2) : text.StartsWith("{") ? Markup(text, element) : text;
+            object value = text.StartsWith("{") ? Markup(text, element) : text;
             if (target is Setter && name == nameof(Setter.Property) && parent is Style style) value = FindBindable(style.TargetType, text);
             Assign(target, owner, name, value);
         }
@@ -211,7 +211,7 @@ namespace Xamarin.Forms.Xaml
             object Value(string v) => v.StartsWith("{") ? Markup(v, element) : v.Length > 1 && v[0] == '\'' && v.EndsWith("'") ? v.Substring(1, v.Length - 2) : v;
             if (name == "StaticResource")
             {
-                string key = positional ?? args.FirstOrDefault(a => a.Key == "Key").Value;
+                string key = positional;
                 return Lookup(key) ?? throw Error(element, $"StaticResource not found for key {key}");
             }
             if (name == "x:Static")
@@ -230,7 +230,7 @@ namespace Xamarin.Forms.Xaml
                 int colon = name.IndexOf(':');
                 var ns = colon < 0 ? element.GetDefaultNamespace() : element.GetNamespaceOfPrefix(name.Substring(0, colon));
                 string local = name.Substring(colon + 1);
-                var type = (ns == null ? null : TryResolveType(ns + local) ?? TryResolveType(ns + (local + "Extension")))
+                var type = (ns == null ? null : TryResolveType(ns + local))
                     ?? throw Error(element, $"Markup extension {name} not found");
                 extension = Activator.CreateInstance(type);
             }

@@ -1,3 +1,4 @@
+// Sustituto de la analítica (tipo Firebase) del teléfono: cada evento queda en el registro del dispositivo.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -9,7 +10,6 @@ using Xamarin.Forms.StandIn;
 [assembly: Xamarin.Forms.Dependency(typeof(AndroidAnalyticsService))]
 namespace AppMedicamentos.Droid
 {
-    // Analítica (tipo Firebase) en el teléfono sustituto: cada evento queda en el registro del dispositivo.
     public class AndroidAnalyticsService : IAnalyticsService
     {
         public void LogEvent(string eventId)

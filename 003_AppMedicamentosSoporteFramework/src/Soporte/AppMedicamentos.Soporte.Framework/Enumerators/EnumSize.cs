@@ -7,8 +7,5 @@ namespace AppMedicamentos.Soporte.Framework.Enumerators
         Mediun,
         Large,
         Big,
-        ExtraSmall,
-        Medium,
-        ExtraLarge,
     }
 }

@@ -209,7 +209,7 @@ namespace AppMedicamentos.Controls
             //Ajuste de tamaño del contenedor y del label relativo.
             switch (SizeControl)
             {
-                case EnumSize.ExtraSmall:
+                case EnumSize.Micro:
                     this.sizeLabel = 12;
                     this.sizeContent = 16;
                     this.sizeContent = 16;
@@ -221,7 +221,7 @@ namespace AppMedicamentos.Controls
                     this.sizeContent = 20;
                     break;
 
-                case EnumSize.Medium:
+                case EnumSize.Mediun:
                     this.sizeLabel = 18;
                     this.sizeContent = 25;
                     this.sizeContent = 25;
@@ -233,7 +233,7 @@ namespace AppMedicamentos.Controls
                     this.sizeContent = 35;
                     break;
 
-                case EnumSize.ExtraLarge:
+                case EnumSize.Big:
                     this.sizeLabel = 22;
                     this.sizeContent = 50;
                     this.sizeContent = 50;
