@@ -222,9 +222,10 @@ namespace AppMedicamentos.Tests
         }
 
         [Fact]
-        public void LogOut_AfterConfirming_ClosesTheSessionAndShowsLogin()
+        public void LogOut_AfterARestart_ClosesTheSessionAndShowsLogin()
         {
-            var home = LogInPastIntro();
+            LogInPastIntro();
+            var home = Start(freshInstall: false);
             User.Tap(home.FindByName<ToolbarButton>("mnuMainMenu").FindByName<StackLayout>("stlProfile"));
             var profile = WaitForPage<AdminProfilePage>();
             var sessions = Fixture.Store.Sessions.Count;

@@ -90,6 +90,7 @@ namespace AppMedicamentos.ViewModels.Configuration
                 else
                 {
                     mainModel.UserInfo = LoadConfigFile();
+                    mainModel.Login.TokenAuthenticationId = mainModel.UserInfo.TokenAuthenticationId;
                     mainModel.Home = new HomeViewModel();
                     Application.Current.MainPage =
                         new NavigationPage(new HomePage());
