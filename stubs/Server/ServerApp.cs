@@ -20,6 +20,8 @@ public static class ServerApp
         var secured = app.MapGroup("").AddEndpointFilter(RequireServiceToken);
         StartEndpoints.Map(app, secured);
         AccountEndpoints.Map(secured);
+        OrderEndpoints.Map(app, secured);
+        NotificationEndpoints.Map(secured);
         return app;
     }
 
