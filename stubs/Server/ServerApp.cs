@@ -22,6 +22,7 @@ public static class ServerApp
         AccountEndpoints.Map(secured);
         OrderEndpoints.Map(app, secured);
         NotificationEndpoints.Map(secured);
+        TurnEndpoints.Map(secured);
         return app;
     }
 
