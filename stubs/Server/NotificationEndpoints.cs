@@ -56,8 +56,8 @@ public static class NotificationEndpoints
         timeZone = string.IsNullOrEmpty(timeZone) ? order.TimeZone : timeZone;
         return status switch
         {
-            "POR_TRATAR" when order.Pharmacy != null => $"Recibimos tu pedido #{order.Id}. Podrás recogerlo en {order.Pharmacy} el {date} en la franja {timeZone}.",
-            "POR_TRATAR" => $"Recibimos tu pedido #{order.Id}. Lo entregaremos el {date} en la franja {timeZone}.",
+            "POR_TRATAR" when order.Pharmacy != null => $"Recibimos tu pedido #{order.Id}. Podrás recogerlo en {order.Pharmacy} el {date} en la franja {timeZone}",
+            "POR_TRATAR" => $"Recibimos tu pedido #{order.Id}. Lo entregaremos el {date} en la franja {timeZone}",
             "CANCELADO_USUARIO" => $"Tu pedido #{order.Id} fue cancelado.",
             _ => $"Tu pedido #{order.Id} cambió de estado: {status}."
         };

@@ -1,5 +1,7 @@
-// Stand-in for the pharmacy's backend: orders (grouped by status, detail, cancel and rate, their files).
+// Stand-in for the pharmacy's backend: orders (create with files or electronic formulas, grouped by status, detail,
+// cancel and rate, their files).
 using System.Globalization;
+using System.Text.Json.Nodes;
 using static AppMedicamentos.Server.ServerApp;
 
 namespace AppMedicamentos.Server;
@@ -16,8 +18,70 @@ public static class OrderEndpoints
         public string userUpdate { get; set; }
     }
 
+    // Body of an order with electronic formulas, with the names of the app's OrderDetailModel
+    public class FormulaOrderRequest
+    {
+        public string IdCity { get; set; }
+        public int IdEps { get; set; }
+        public int IdAddress { get; set; }
+        public string Identification { get; set; }
+        public string IdentificationType { get; set; }
+        public string DeliveryDateString { get; set; }
+        public string idPharmacy { get; set; }
+        public string Comments { get; set; }
+        public int IdFranja { get; set; }
+        public string UsrCreation { get; set; }
+        public string Channel { get; set; }
+        public JsonArray Formulas { get; set; }
+    }
+
     public static void Map(WebApplication app, RouteGroupBuilder secured)
     {
+        #region Creación
+
+        // multipart: idPharmacy (pick-up only), idCity, idEps, idAddress, identificationType, identification, comments,
+        // idFranja, usrCreacion, deliveryDate, channel and one "files" part per file -> "id" = the new order's number
+        secured.MapPost("/api/orders/order", async (HttpRequest request, Store store) =>
+        {
+            if (!request.HasFormContentType)
+                return Results.BadRequest();
+            var form = await request.ReadFormAsync();
+            var files = new List<OrderFile>();
+            foreach (var file in form.Files.GetFiles("files"))
+            {
+                using var content = new MemoryStream();
+                await file.CopyToAsync(content);
+                var name = Path.GetFileName(file.FileName);
+                files.Add(new OrderFile { Name = name, ContentType = ContentTypeOf(name), Content = content.ToArray() });
+            }
+            var order = new Order
+            {
+                IdPharmacy = NullIfEmpty(form["idPharmacy"]), IdCity = form["idCity"], IdEps = form["idEps"], IdAddress = form["idAddress"],
+                IdentificationType = form["identificationType"], Identification = form["identification"], Comments = form["comments"],
+                IdFranja = form["idFranja"], UsrCreation = form["usrCreacion"], DeliveryDate = form["deliveryDate"], Channel = form["channel"],
+                Files = files
+            };
+            if (files.Count == 0)
+                return Results.Ok(Resultado("400", "El pedido debe traer al menos un archivo de la fórmula"));
+            return Create(order, store);
+        });
+
+        // JSON OrderDetailModel with Formulas -> "id" = the new order's number
+        secured.MapPost("/api/orders/formula", (FormulaOrderRequest body, Store store) =>
+        {
+            if (body.Formulas == null || body.Formulas.Count == 0)
+                return Results.Ok(Resultado("400", "El pedido debe traer al menos una fórmula electrónica"));
+            return Create(new Order
+            {
+                IdPharmacy = NullIfEmpty(body.idPharmacy), IdCity = body.IdCity, IdEps = body.IdEps.ToString(), IdAddress = body.IdAddress.ToString(),
+                IdentificationType = body.IdentificationType, Identification = body.Identification, Comments = body.Comments,
+                IdFranja = body.IdFranja.ToString(), UsrCreation = body.UsrCreation, DeliveryDate = body.DeliveryDateString, Channel = body.Channel,
+                Formulas = body.Formulas
+            }, store);
+        });
+
+        #endregion
+
         #region Consulta
 
         // The patient's orders (and those the user made for others), in three groups, newest first
@@ -103,6 +167,24 @@ public static class OrderEndpoints
             }
         });
     }
+
+    static IResult Create(Order order, Store store)
+    {
+        if (new[] { order.IdCity, order.IdEps, order.IdAddress, order.IdentificationType, order.Identification, order.IdFranja, order.DeliveryDate }.Any(string.IsNullOrEmpty))
+            return Results.Ok(Resultado("400", "Datos del pedido incompletos"));
+        lock (store)
+            return Results.Ok(Resultado("100", "Pedido creado", store.AddOrder(order).Id.ToString()));
+    }
+
+    static string NullIfEmpty(string value) => string.IsNullOrEmpty(value) ? null : value;
+
+    static string ContentTypeOf(string name) => Path.GetExtension(name).ToLowerInvariant() switch
+    {
+        ".pdf" => "application/pdf",
+        ".jpg" or ".jpeg" => "image/jpeg",
+        ".png" => "image/png",
+        _ => "application/octet-stream"
+    };
 
     static string GroupOf(Order o) =>
         o.Status == OrderStatus.Delivered || o.Status == OrderStatus.Cancelled ? o.Status : OrderStatus.InProcessGroup;

@@ -19,6 +19,21 @@ public partial class Store
 
     public long NewOrderId() => Orders.Select(o => o.Id).DefaultIfEmpty(0).Max() + 1;
 
+    // A new order: its number, the names of its city, EPS, address, drugstore and time slot, and "to process"
+    public Order AddOrder(Order order)
+    {
+        order.Id = NewOrderId();
+        order.Phone = FindPatient(order.IdentificationType, order.Identification)?.Phone;
+        order.CreationDate = DateTime.Now;
+        order.Status = OrderStatus.ToProcess;
+        NameOrderPlaces(order);
+        Orders.Add(order);
+        return order;
+    }
+
+    // Fills the order's place names from the store's places (written with them)
+    partial void NameOrderPlaces(Order order);
+
     // Colombia has no daylight saving: its time is UTC-5
     public static DateTime NowInColombia() => DateTime.UtcNow.AddHours(-5);
 }
