@@ -156,7 +156,9 @@ namespace AppMedicamentos.Tests
         public async Task ManageNotifications_ShowsAndSavesTheSwitches()
         {
             (Patient.PushNotification, Patient.SmsNotification) = ("1", "0");
-            TapText(MyAccount(Home()), "Administrar notificaciones");
+            // from the button of the notifications (the option of "Mi cuenta" opens the same page)
+            TapText(MyAccount(Home()), "Notificaciones");
+            User.Click(ButtonWithText(WaitForPage<NotificationsPage>(), "Administrar notificaciones"));
             var manage = WaitForPage<NotificationsManagePage>();
             var switches = User.Descendants(manage).OfType<Switch>().ToList();
             Assert.Equal(new[] { true, false }, switches.Select(s => s.IsToggled));
