@@ -18,6 +18,10 @@ public static class ServerApp
 
         var app = builder.Build();
         var secured = app.MapGroup("").AddEndpointFilter(RequireServiceToken);
+        LocationEndpoints.Map(secured);
+        AddressEndpoints.Map(secured);
+        DeliveryEndpoints.Map(secured);
+        FormulaEndpoints.Map(secured);
         StartEndpoints.Map(app, secured);
         AccountEndpoints.Map(secured);
         return app;

@@ -5,7 +5,7 @@ using System.Text.Json.Serialization;
 
 namespace AppMedicamentos.Server;
 
-public class Store
+public partial class Store
 {
     // Seeded from data.json
     public List<ServiceAccount> ServiceAccounts { get; set; } = new();
