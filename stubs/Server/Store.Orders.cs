@@ -31,8 +31,18 @@ public partial class Store
         return order;
     }
 
-    // Fills the order's place names from the store's places (written with them)
-    partial void NameOrderPlaces(Order order);
+    // The order's place names from the store's places (a drugstore pick-up shows the drugstore's address)
+    void NameOrderPlaces(Order order)
+    {
+        var pharmacy = Pharmacies.FirstOrDefault(p => p.Id == order.IdPharmacy);
+        var address = Addresses.FirstOrDefault(a => a.IdAddress == order.IdAddress);
+        order.City = FindCity(order.IdCity)?.Name;
+        order.Eps = Eps.FirstOrDefault(e => e.IdEps == order.IdEps)?.EpsName;
+        order.Pharmacy = pharmacy?.Name;
+        order.Address = address?.Address ?? pharmacy?.Address;
+        order.AddressName = address?.AddressName ?? pharmacy?.Name;
+        order.TimeZone = DeliveryTimeZones.FirstOrDefault(z => z.Id.ToString() == order.IdFranja)?.TimeZone;
+    }
 
     // Colombia has no daylight saving: its time is UTC-5
     public static DateTime NowInColombia() => DateTime.UtcNow.AddHours(-5);
