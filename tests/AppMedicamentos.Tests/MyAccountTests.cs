@@ -1,6 +1,7 @@
 using System.Globalization;
 using AppMedicamentos.Controls;
 using AppMedicamentos.Views;
+using AppMedicamentos.Views.Orders;
 using AppMedicamentos.Views.Security;
 using Xamarin.Forms;
 using Xamarin.Forms.StandIn;
@@ -57,7 +58,7 @@ namespace AppMedicamentos.Tests
 
             var options = new (string Title, Type Page)[]
             {
-                ("Notificaciones", typeof(NotificationsPage)), ("Estado de mis pedidos", typeof(AppMedicamentos.Views.Orders.OrderStatusPage)),
+                ("Notificaciones", typeof(NotificationsPage)), ("Estado de mis pedidos", typeof(OrderStatusPage)),
                 ("Mis ubicaciones", typeof(ProfileManagementPage)), ("Administrar notificaciones", typeof(NotificationsManagePage)),
                 ("Editar mi perfil", typeof(AccountEditPage))
             };
@@ -69,6 +70,75 @@ namespace AppMedicamentos.Tests
                 WaitForPage<AdminProfilePage>();
             }
             Assert.DoesNotContain(Phone.History, s => s.Kind == Phone.Alert);
+        }
+
+        /// <summary>The addresses the page lists: name | city-department | address.</summary>
+        private static List<string> Rows(ProfileManagementPage page) =>
+            User.Descendants(User.Descendants(page).OfType<CustomListView>().Single()).OfType<ViewCell>().Select(row =>
+                string.Join(" | ", User.Descendants(row).OfType<Label>().Select(l => l.Text))).ToList();
+
+        /// <summary>Fills the address form and confirms it.</summary>
+        private static void SaveAddress(Page form, string name, string address, string comments)
+        {
+            var entries = User.Descendants(form).OfType<EntryImage>().ToList();
+            entries.Single(e => e.Placeholder == "Nombre ubicación").GetEntry().Text = name;
+            entries.Single(e => e.Placeholder == "Dirección").GetEntry().Text = address;
+            User.Descendants(form).OfType<CustomEditor>().Single().Text = comments;
+            User.Click(ButtonWithText(form, "Confirmar"));
+        }
+
+        [Fact]
+        public void MyAddresses_ListAddEditDelete_AtTheServerAndInTheList()
+        {
+            var seeded = Fixture.Store.Addresses.ToList();
+            try
+            {
+                TapText(MyAccount(Home()), "Mis ubicaciones");
+                var places = WaitForPage<ProfileManagementPage>();
+                var store = Fixture.Store;
+                Assert.Equal(store.Addresses.Where(a => a.Identification == Document && a.Available == "1").OrderByDescending(a => long.Parse(a.IdAddress))
+                    .Select(a => $"{a.AddressName} | {store.FindCity(a.IdCity).Name}-{store.FindState(store.FindCity(a.IdCity).StateId).Name} | {a.Address}"), Rows(places));
+
+                // add
+                User.Click(ButtonWithText(places, "Agregar ubicación"));
+                var form = WaitForPage<AddressManagerPage>();
+                Pick(form, "ddlStates", "Antioquia");
+                Until(() => AppMedicamentos.ViewModels.MainViewModel.GetInstance().AddressManager.CityList != null, "the cities of Antioquia");
+                Pick(form, "ddlCities", "Medellín");
+                SaveAddress(form, "Finca", "Calle 10 # 43-12", "Casa blanca");
+                WaitForAlert(Message("UPDATED_LOCATION"));
+                WaitForPage<ProfileManagementPage>();
+                var added = store.Addresses.Single(a => a.AddressName == "Finca");
+                Assert.Equal(("Calle 10 # 43-12", "Casa blanca", "2", "CC", Document, "1"),
+                    (added.Address, added.Comments, added.IdCity, added.IdentificationType, added.Identification, added.Available));
+                Assert.Equal("Finca | Medellín-Antioquia | Calle 10 # 43-12", Rows(places)[0]);
+
+                // edit: the pencil of its row
+                Func<int, View> rowButton = n => User.Descendants(User.Descendants(places).OfType<Label>().First(l => l.Text == "Finca").Parent)
+                    .OfType<Image>().Where(i => i.GestureRecognizers.Any()).ElementAt(n);
+                var shown = Phone.History.Count;
+                User.Tap(rowButton(0));
+                form = WaitForPage<AddressManagerPage>();
+                Assert.Equal("Medellín", form.FindByName<CustomPicker>("ddlCities").Text);
+                SaveAddress(form, "Finca", "Calle 10 # 43-20", "Casa blanca, segundo piso");
+                WaitForAlert(Message("UPDATED_LOCATION"), shown);
+                WaitForPage<ProfileManagementPage>();
+                Assert.Equal(("Calle 10 # 43-20", "Casa blanca, segundo piso"), (added.Address, added.Comments));
+                Assert.Equal("Finca | Medellín-Antioquia | Calle 10 # 43-20", Rows(places)[0]);
+
+                // delete: the bin of its row, confirmed
+                var rows = Rows(places).Count;
+                Phone.Answer("Sí");
+                User.Tap(rowButton(1));
+                WaitForAlert(Message("DELETED_LOCATION"));
+                Assert.DoesNotContain(store.Addresses, a => a.AddressName == "Finca");
+                Assert.Equal(rows - 1, Rows(places).Count);
+                Assert.DoesNotContain(Rows(places), r => r.StartsWith("Finca"));
+            }
+            finally
+            {
+                Fixture.Store.Addresses = seeded;
+            }
         }
 
         [Fact]
@@ -84,27 +154,30 @@ namespace AppMedicamentos.Tests
                 // the user cancels order 1001: the app calls notify, which stores a notification
                 var profile = MyAccount(Home());
                 TapText(profile, "Estado de mis pedidos");
-                var groups = WaitForPage<AppMedicamentos.Views.Orders.OrderStatusPage>();
+                var groups = WaitForPage<OrderStatusPage>();
                 var group = (Element)User.Descendants(groups).OfType<Span>().First(s => s.Text == "En proceso");
                 while (!(group is View view && view.GestureRecognizers.Any())) group = group.Parent;
                 User.Tap((View)group);
-                var orders = WaitForPage<AppMedicamentos.Views.Orders.OrderStatusListPage>();
+                var orders = WaitForPage<OrderStatusListPage>();
                 User.Click(User.Descendants(orders).OfType<Button>().First(b => b.Text == "Ver detalle" && "1001".Equals(b.CommandParameter)));
-                var detail = WaitForPage<AppMedicamentos.Views.Orders.OrderStatusDetailPage>();
+                var detail = WaitForPage<OrderStatusDetailPage>();
                 Phone.Answer("Sí");
                 User.Click(ButtonWithText(detail, "Cancelar"));
-                User.Click(ButtonWithText(WaitForPage<AppMedicamentos.Views.Orders.OrderCanceledPage>(), "Volver al inicio"));
+                User.Click(ButtonWithText(WaitForPage<OrderCanceledPage>(), "Volver al inicio"));
                 var stored = Fixture.Store.Notifications.Single(n => n.OrderId == "1001");
 
                 TapText(MyAccount(WaitForPage<HomePage>()), "Notificaciones");
                 var page = WaitForPage<NotificationsPage>();
-                var today = DateTime.Now.ToString("dddd dd 'de' MMMM yyyy", colombia);
-                Assert.Equal(new[]
+                // newest first, each with its date in words ("Viernes 11 de diciembre 2026") and its message
+                Func<string, string> shown = date =>
                 {
-                    char.ToUpper(today[0]) + today.Substring(1), "Tu pedido #1001 fue cancelado.",
-                    "Jueves 10 de diciembre 2026", "Recibimos tu pedido #1001. Lo entregaremos el 14/12/2026 en la franja 7:00 a.m. - 12:00 m.",
-                    "Martes 08 de diciembre 2026", "Recibimos tu pedido #1002. Lo entregaremos el 11/12/2026 en la franja 12:00 m. - 6:00 p.m."
-                }, User.Descendants(page).OfType<Label>().Select(l => l.Text).Take(6));
+                    var words = DateTime.ParseExact(date, "yyyy-MM-dd HH:mm:ss", colombia).ToString("dddd dd 'de' MMMM yyyy", colombia);
+                    return char.ToUpper(words[0]) + words.Substring(1);
+                };
+                var expected = Fixture.Store.Notifications.Where(n => n.PatientIdentification == Document).OrderByDescending(n => n.SendDate)
+                    .SelectMany(n => new[] { shown(n.SendDate), n.Message });
+                Assert.Equal(expected, User.Descendants(page).OfType<Label>().Select(l => l.Text).Take(expected.Count()));
+                Assert.Equal(notifications.Count(n => n.PatientIdentification == Document) + 1, expected.Count() / 2);
                 Assert.Equal("Tu pedido #1001 fue cancelado.", stored.Message);
             }
             finally
@@ -118,7 +191,7 @@ namespace AppMedicamentos.Tests
         public void EditProfile_SavesAtIdentityAndPatient_AndInTheSession()
         {
             var user = Fixture.Store.FindUser(Document + "_2");
-            var (email, phone) = (user.Email, user.Cellphone);
+            var (email, phone, patientEmail, patientPhone) = (user.Email, user.Cellphone, Patient.Email, Patient.Phone);
             try
             {
                 TapText(MyAccount(Home()), "Editar mi perfil");
@@ -148,27 +221,35 @@ namespace AppMedicamentos.Tests
             }
             finally
             {
-                (user.Email, user.Cellphone, Patient.Email, Patient.Phone) = (email, phone, email, phone);
+                (user.Email, user.Cellphone, Patient.Email, Patient.Phone) = (email, phone, patientEmail, patientPhone);
             }
         }
 
         [Fact]
         public async Task ManageNotifications_ShowsAndSavesTheSwitches()
         {
+            var seeded = (Patient.PushNotification, Patient.SmsNotification);
             (Patient.PushNotification, Patient.SmsNotification) = ("1", "0");
-            // from the button of the notifications (the option of "Mi cuenta" opens the same page)
-            TapText(MyAccount(Home()), "Notificaciones");
-            User.Click(ButtonWithText(WaitForPage<NotificationsPage>(), "Administrar notificaciones"));
-            var manage = WaitForPage<NotificationsManagePage>();
-            var switches = User.Descendants(manage).OfType<Switch>().ToList();
-            Assert.Equal(new[] { true, false }, switches.Select(s => s.IsToggled));
+            try
+            {
+                // from the button of the notifications (the option of "Mi cuenta" opens the same page)
+                TapText(MyAccount(Home()), "Notificaciones");
+                User.Click(ButtonWithText(WaitForPage<NotificationsPage>(), "Administrar notificaciones"));
+                var manage = WaitForPage<NotificationsManagePage>();
+                var switches = User.Descendants(manage).OfType<Switch>().ToList();
+                Assert.Equal(new[] { true, false }, switches.Select(s => s.IsToggled));
 
-            switches[0].IsToggled = false;
-            switches[1].IsToggled = true;
-            await manage.Navigation.PopAsync();
+                switches[0].IsToggled = false;
+                switches[1].IsToggled = true;
+                await manage.Navigation.PopAsync();
 
-            Until(() => Phone.History.Any(s => s.Kind == Phone.Toast && s.Title == Message("NOTIFICATIONS_UPDATE")), "the toast");
-            Assert.Equal(("0", "1"), (Patient.PushNotification, Patient.SmsNotification));
+                Until(() => Phone.History.Any(s => s.Kind == Phone.Toast && s.Title == Message("NOTIFICATIONS_UPDATE")), "the toast");
+                Assert.Equal(("0", "1"), (Patient.PushNotification, Patient.SmsNotification));
+            }
+            finally
+            {
+                (Patient.PushNotification, Patient.SmsNotification) = seeded;
+            }
         }
     }
 }
