@@ -142,6 +142,24 @@ namespace AppMedicamentos.Tests
         }
 
         [Fact]
+        public void NewAddress_AsksForTheDepartmentFirstAndForEveryField()
+        {
+            var count = Fixture.Store.Addresses.Count;
+            TapText(MyAccount(Home()), "Mis ubicaciones");
+            User.Click(ButtonWithText(WaitForPage<ProfileManagementPage>(), "Agregar ubicación"));
+            var form = WaitForPage<AddressManagerPage>();
+
+            User.Tap(form.FindByName<CustomPicker>("ddlCities").FindByName<Frame>("frmContent"));
+            WaitForAlert(string.Format(Message("LISTA_VALID_SELECCION"), "el departamento"));
+            User.Click(ButtonWithText(form, "Confirmar"));
+            var alert = WaitForAlert("El campo Departamento es requerido.");
+            Assert.Equal(new[] { "Departamento", "Ciudad", "Nombre ubicación", "Dirección", "Información adicional" }.Select(f => $"El campo {f} es requerido."),
+                alert.Text.Split(Environment.NewLine));
+            Assert.Equal(count, Fixture.Store.Addresses.Count);
+            Assert.IsType<AddressManagerPage>(Phone.CurrentPage);
+        }
+
+        [Fact]
         public void Notifications_ListsThoseOfTheOrdersWithTheirDates()
         {
             // the phone speaks Spanish (Colombia); order 1001 and the notifications are as seeded afterwards
