@@ -66,6 +66,12 @@ namespace AppMedicamentos.ViewModels
                 },
                 new AdminProfileItemViewModel()
                 {
+                    Page = EnumPages.TurnPage,
+                    MenuTitle = "Mis turnos",
+                    Image = "Icon_Turns"
+                },
+                new AdminProfileItemViewModel()
+                {
                     Page = EnumPages.AccountEditPage,
                     MenuTitle = "Mis ubicaciones",
                     Image = "Icon_Address"

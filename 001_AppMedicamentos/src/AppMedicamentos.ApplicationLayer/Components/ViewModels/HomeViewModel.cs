@@ -240,6 +240,13 @@ namespace AppMedicamentos.ViewModels
                         }
 
                         mainViewModel.Parameters.Parameters = auxiliarParameters;
+
+                        var orderToQualify = await GetOrders(tokenId);
+                        if (orderToQualify != null)
+                        {
+                            mainViewModel.QualifyService = new QualifyServiceViewModel(orderToQualify.OrderId);
+                            await mainViewModel.NavigationHandler.PushModalAsync(new Views.QualifyServicePage(), true);
+                        }
                     }
                     else
                     {
