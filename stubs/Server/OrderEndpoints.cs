@@ -120,6 +120,16 @@ public static class OrderEndpoints
             }
         });
 
+        // The patient's orders in one list, newest first (the home page looks there for a delivered one not yet rated)
+        secured.MapGet("/api/orders/patient", (HttpRequest request, Store store) =>
+        {
+            string type = request.Query["typeIdentification"], identification = request.Query["identification"];
+            lock (store)
+                return Results.Ok(store.Orders.Where(o => o.IdentificationType == type && o.Identification == identification)
+                    .OrderByDescending(o => o.CreationDate).ThenByDescending(o => o.Id)
+                    .Select(o => new { OrderId = o.Id.ToString(), OrderStatus = o.Status, o.Pharmacy, o.Identification, Qualification = o.Qualification ?? "null" }).ToList());
+        });
+
         #endregion
 
         #region Cambio de estado

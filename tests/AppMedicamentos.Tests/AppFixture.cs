@@ -147,6 +147,13 @@ namespace AppMedicamentos.Tests
             User.Tap(picker.FindByName<Frame>("frmContent"));
         }
 
+        /// <summary>The delivered orders are rated: the home page asks to rate none (job 23) when the sample user logs in.</summary>
+        protected void DeliveredOrdersRated()
+        {
+            foreach (var order in Fixture.Store.Orders.Where(o => o.Status == AppMedicamentos.Server.OrderStatus.Delivered && o.Qualification == null))
+                order.Qualification = "5";
+        }
+
         /// <summary>Logs in from the login page.</summary>
         protected static void LogIn(Page login, string documentType, string number, string password)
         {

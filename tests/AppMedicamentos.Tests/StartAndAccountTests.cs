@@ -19,6 +19,7 @@ namespace AppMedicamentos.Tests
 
         public StartAndAccountTests(AppFixture fixture) : base(fixture)
         {
+            DeliveredOrdersRated();
         }
 
         private string Message(string name) => Fixture.Store.Messages[name];
