@@ -103,7 +103,8 @@ namespace AppMedicamentos.Tests
             Until(() => !Phone.IsLoading, "the cities");
             Pick(place, "ddlCities", "Bogotá D.C.");
             Until(() => !Phone.IsLoading, "the EPS");
-            Pick(place, "ddlEps", "Compensar EPS");
+            Pick(place, "ddlEps", "Sanitas EPS");
+            Assert.Contains("Famisanar EPS", Phone.History.Last(s => s.Kind == Phone.ActionSheet).Text); // the EPS giving turns (filter 2)
             User.Click(ButtonWithText(place, "Continuar"));
 
             var offices = WaitForPage<TurnCreate2Page>();
@@ -115,7 +116,7 @@ namespace AppMedicamentos.Tests
             TapText(offices, "Calle 119 # 6-30");
 
             var confirm = WaitForPage<TurnConfirmCreatePage>();
-            Assert.True(Shows(confirm, "Vallano Usaquén 24 horas") && Shows(confirm, "Compensar EPS") && Shows(confirm, "1"));
+            Assert.True(Shows(confirm, "Vallano Usaquén 24 horas") && Shows(confirm, "Sanitas EPS") && Shows(confirm, "1"));
             Phone.Answer("Sí");
             User.Click(ButtonWithText(confirm, "Confirmar"));
 
