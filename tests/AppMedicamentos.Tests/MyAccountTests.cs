@@ -18,6 +18,7 @@ namespace AppMedicamentos.Tests
 
         public MyAccountTests(AppFixture fixture) : base(fixture)
         {
+            DeliveredOrdersRated();
         }
 
         private string Message(string name) => Fixture.Store.Messages[name];
