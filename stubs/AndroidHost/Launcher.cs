@@ -1,6 +1,6 @@
 // Stand-in for what Android does to start an app: it finds the activity marked MainLauncher = true in the app's
-// assembly, creates it and runs its OnCreate on the app's main thread (here a thread of its own). Tests start the app
-// through it too.
+// assembly, creates it and runs its OnCreate on the app's main thread (here a thread of its own), with the app's files
+// folder (Environment.SpecialFolder.Personal) in place. Tests start the app through it too.
 using System.Reflection;
 using Android.App;
 using Xamarin.Forms.StandIn;
@@ -40,6 +40,8 @@ namespace AppMedicamentos.AndroidHost
         /// <summary>Starts the head's launcher activity on a thread of its own, as Android would on a first start.</summary>
         public static Launcher Start(string headAssembly = HeadAssembly)
         {
+            // the app's own files folder (Personal) exists, as on Android: the head downloads the order's files there
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify));
             var launcher = new Launcher(FindMainLauncher(Assembly.Load(headAssembly)));
             new Thread(launcher.Run) { IsBackground = true, Name = "main" }.Start();
             return launcher;

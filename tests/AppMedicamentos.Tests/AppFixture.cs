@@ -29,6 +29,7 @@ namespace AppMedicamentos.Tests
             await Server.StartAsync();
             Environment.SetEnvironmentVariable("APPMEDICAMENTOS_API_URL", Server.Urls.First() + "/");
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataFolder);
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Path.Combine(DataFolder, "Documents"));
         }
 
         public async Task DisposeAsync()
