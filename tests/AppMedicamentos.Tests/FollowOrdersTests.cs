@@ -164,6 +164,7 @@ namespace AppMedicamentos.Tests
             User.Click(ButtonWithText(canceled, "Volver al inicio"));
             var cancelled = OpenOrder(OpenMyOrders(WaitForPage<HomePage>()), "Cancelado", id);
             Assert.Equal("Cancelado", cancelled.Title);
+            Assert.Contains(order.CommentsOrder, Texts(cancelled));
             Assert.False(ShowsButton(cancelled, "Cancelar"));
         }
 
