@@ -20,6 +20,7 @@ namespace AppMedicamentos.Tests
 
         public FollowOrdersTests(AppFixture fixture) : base(fixture)
         {
+            DeliveredOrdersRated();
         }
 
         private Store Store => Fixture.Store;
