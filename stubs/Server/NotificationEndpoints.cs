@@ -28,7 +28,8 @@ public static class NotificationEndpoints
                     SendDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
                     Message = MessageFor(order, status, form["deliveryDate"], form["timezone"]),
                     OrderId = orderId,
-                    Status = status
+                    Status = status,
+                    Phone = form["phone"]
                 };
                 store.Notifications.Add(notification);
                 return Results.Ok(Answer("100", "Notificación enviada", orderId, type, identification, notification.Message));

@@ -109,6 +109,7 @@ public class PatientNotification
     [JsonPropertyName("message")] public string Message { get; set; }
     [JsonIgnore] public string OrderId { get; set; }
     [JsonIgnore] public string Status { get; set; }
+    [JsonIgnore] public string Phone { get; set; } // the cellphone the notice (SMS) goes to
 }
 
 // An office where turns are given: entity, city, EPS it serves, position, service and hours (Colombian time)
