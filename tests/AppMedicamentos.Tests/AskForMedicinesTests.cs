@@ -24,6 +24,7 @@ namespace AppMedicamentos.Tests
 
         public AskForMedicinesTests(AppFixture fixture) : base(fixture)
         {
+            DeliveredOrdersRated();
         }
 
         #region What the user sees and does
