@@ -7,19 +7,9 @@ namespace AppMedicamentos.Server;
 public static class AddressEndpoints
 {
     // Body of an address create/update, with the JSON names of the app's AddressModel
-    public class AddressRequest
+    public class AddressRequest : AddressEntry
     {
         public string Id { get; set; }
-        public string IdAddress { get; set; }
-        public string Address { get; set; }
-        public string AddressName { get; set; }
-        public string Comments { get; set; }
-        public string IdCity { get; set; }
-        public string IdentificationType { get; set; }
-        public string Identification { get; set; }
-        public string Channel { get; set; }
-        public string Available { get; set; }
-        public string Pharmacy { get; set; }
     }
 
     public static void Map(RouteGroupBuilder secured)
