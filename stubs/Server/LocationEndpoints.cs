@@ -114,7 +114,7 @@ public static class LocationEndpoints
         double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
 
     // Great-circle distance in kilometres
-    static double DistanceKm(double lat1, double lon1, double lat2, double lon2)
+    public static double DistanceKm(double lat1, double lon1, double lat2, double lon2)
     {
         const double radius = 6371.0, rad = Math.PI / 180;
         double dLat = (lat2 - lat1) * rad, dLon = (lon2 - lon1) * rad;

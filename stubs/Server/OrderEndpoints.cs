@@ -96,15 +96,7 @@ public static class OrderEndpoints
                 var groups = new[] { OrderStatus.InProcessGroup, OrderStatus.Delivered, OrderStatus.Cancelled }.Select(g => new
                 {
                     group = g,
-                    orders = orders.Where(o => GroupOf(o) == g).Select(o => new
-                    {
-                        OrderId = o.Id.ToString(),
-                        CreationDateFormated = o.CreationDate.ToString("dd/MM/yyyy hh:mm tt", CultureInfo.InvariantCulture),
-                        OrderStatus = o.Status,
-                        o.Pharmacy,
-                        o.Identification,
-                        Qualification = o.Qualification ?? "null"
-                    })
+                    orders = orders.Where(o => GroupOf(o) == g).Select(Summary)
                 });
                 return Results.Ok(new { Groups = groups.ToList() });
             }
@@ -127,7 +119,7 @@ public static class OrderEndpoints
             lock (store)
                 return Results.Ok(store.Orders.Where(o => o.IdentificationType == type && o.Identification == identification)
                     .OrderByDescending(o => o.CreationDate).ThenByDescending(o => o.Id)
-                    .Select(o => new { OrderId = o.Id.ToString(), OrderStatus = o.Status, o.Pharmacy, o.Identification, Qualification = o.Qualification ?? "null" }).ToList());
+                    .Select(Summary).ToList());
         });
 
         #endregion
@@ -194,6 +186,17 @@ public static class OrderEndpoints
         ".jpg" or ".jpeg" => "image/jpeg",
         ".png" => "image/png",
         _ => "application/octet-stream"
+    };
+
+    // An order in a list, as the app's OrderStatusItemViewModel reads it ("null" = not rated)
+    static object Summary(Order o) => new
+    {
+        OrderId = o.Id.ToString(),
+        CreationDateFormated = o.CreationDate.ToString("dd/MM/yyyy hh:mm tt", CultureInfo.InvariantCulture),
+        OrderStatus = o.Status,
+        o.Pharmacy,
+        o.Identification,
+        Qualification = o.Qualification ?? "null"
     };
 
     static string GroupOf(Order o) =>

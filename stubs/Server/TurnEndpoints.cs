@@ -23,7 +23,7 @@ public static class TurnEndpoints
             {
                 var offices = store.TurnOffices
                     .Where(o => o.EntityId.ToString() == q["entityId"] && o.CityId == q["cityId"] && o.EpsIds.Contains(q["epsId"].ToString()))
-                    .Select(o => (office: o, km: hasGps ? DistanceKm(latitude, longitude, o.Latitude, o.Longitude) : 0))
+                    .Select(o => (office: o, km: hasGps ? Math.Round(LocationEndpoints.DistanceKm(latitude, longitude, o.Latitude, o.Longitude), 2) : 0))
                     .OrderBy(x => x.km).ThenBy(x => x.office.Name)
                     .Select(x => OfficeShape(x.office, x.km, store)).ToList();
                 return Results.Ok(new { Offices = offices });
@@ -110,14 +110,6 @@ public static class TurnEndpoints
 
     static List<Turn> Waiting(Store store, TurnOffice office) =>
         store.Turns.Where(t => t.OfficeId == office.Id && t.Status == TurnStatus.Waiting).OrderBy(t => t.Sequence).ToList();
-
-    // Great-circle distance in km
-    static double DistanceKm(double lat1, double lon1, double lat2, double lon2)
-    {
-        double rad(double d) => d * Math.PI / 180;
-        var a = Math.Pow(Math.Sin(rad(lat2 - lat1) / 2), 2) + Math.Cos(rad(lat1)) * Math.Cos(rad(lat2)) * Math.Pow(Math.Sin(rad(lon2 - lon1) / 2), 2);
-        return Math.Round(6371 * 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a)), 2);
-    }
 
     // Service of the office with its waiting turns and the wait they make (minutes)
     static object ServiceShape(TurnOffice o, Store store)

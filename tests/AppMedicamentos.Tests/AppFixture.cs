@@ -1,4 +1,6 @@
 using AppMedicamentos.AndroidHost;
+using AppMedicamentos.Views;
+using AppMedicamentos.Views.Security;
 using AppMedicamentos.Server;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
@@ -55,6 +57,11 @@ namespace AppMedicamentos.Tests
         }
 
         protected AppFixture Fixture { get; }
+
+        // The sample user of stubs/Server/data.json
+        protected const string Document = "1020304050";
+        protected const string Password = "Clave.2020";
+        protected const string Cedula = "Cédula ciudadanía";
 
         protected const string Session = "cacheMedicamentos.med";
         protected const string FirstRun = "cacheGeneralMedicamentos.med";
@@ -153,6 +160,23 @@ namespace AppMedicamentos.Tests
         {
             foreach (var order in Fixture.Store.Orders.Where(o => o.Status == AppMedicamentos.Server.OrderStatus.Delivered && o.Qualification == null))
                 order.Qualification = "5";
+        }
+
+        protected string Message(string name) => Fixture.Store.Messages[name];
+
+        /// <summary>Logs in the sample user on a fresh install and walks past the intro to the home page.</summary>
+        protected HomePage LogInPastIntro()
+        {
+            LogIn(Start(), Cedula, Document, Password);
+            TapText(WaitForPage<CarouselPage>(), "Saltar intro");
+            return WaitForPage<HomePage>();
+        }
+
+        /// <summary>The tab "Mi cuenta" of the page's tab bar.</summary>
+        protected static AdminProfilePage OpenMyAccount(Page page)
+        {
+            User.Tap(page.FindByName<AppMedicamentos.Controls.ToolbarButton>("mnuMainMenu").FindByName<StackLayout>("stlProfile"));
+            return WaitForPage<AdminProfilePage>();
         }
 
         /// <summary>Logs in from the login page.</summary>

@@ -17,19 +17,12 @@ namespace AppMedicamentos.Tests
     /// <summary>Jobs 9 to 18: ask for medicines, from "Solicitar medicamentos" to the order created.</summary>
     public class AskForMedicinesTests : AppTest
     {
-        // The sample user of stubs/Server/data.json
-        private const string Document = "1020304050";
-        private const string Password = "Clave.2020";
-        private const string Cedula = "Cédula ciudadanía";
-
         public AskForMedicinesTests(AppFixture fixture) : base(fixture)
         {
             DeliveredOrdersRated();
         }
 
         #region What the user sees and does
-
-        private string Message(string name) => Fixture.Store.Messages[name];
 
         /// <summary>Whether the user sees element: it and every view holding it are visible.</summary>
         private static bool Visible(Element element)
@@ -107,9 +100,7 @@ namespace AppMedicamentos.Tests
         /// <summary>Logs in the sample user, past the intro, and taps the home tile "Solicitar medicamentos".</summary>
         protected OrderStartPage AskForMedicines()
         {
-            LogIn(Start(), Cedula, Document, Password);
-            TapText(WaitForPage<CarouselPage>(), "Saltar intro");
-            TapText(WaitForPage<HomePage>(), "Solicitar medicamentos");
+            TapText(LogInPastIntro(), "Solicitar medicamentos");
             return WaitForPage<OrderStartPage>();
         }
 

@@ -14,8 +14,7 @@ namespace AppMedicamentos.Tests
     /// see what I sent with an order.</summary>
     public class FollowOrdersTests : AppTest
     {
-        // The sample user of stubs/Server/data.json and its seeded orders
-        private const string Document = "1020304050";
+        // A group of the sample user's seeded orders
         private const string InProcess = "En proceso";
 
         public FollowOrdersTests(AppFixture fixture) : base(fixture)
@@ -28,14 +27,6 @@ namespace AppMedicamentos.Tests
         private Order StoredOrder(string id)
         {
             lock (Store) return Store.FindOrder(id);
-        }
-
-        /// <summary>The sample user logged in, past the intro, on the home page.</summary>
-        private HomePage LogInToHome()
-        {
-            LogIn(Start(), "Cédula ciudadanía", Document, "Clave.2020");
-            TapText(WaitForPage<CarouselPage>(), "Saltar intro");
-            return WaitForPage<HomePage>();
         }
 
         /// <summary>Home "Gestionar Solicitudes": the groups of my orders.</summary>
@@ -94,7 +85,7 @@ namespace AppMedicamentos.Tests
         public async Task Status_FromHomeAndMyAccount_GroupsListAndDetailOfMyOrders()
         {
             var withComments = NewOrderToProcess("Dejar en la portería del edificio, con el vigilante de turno");
-            var groups = OpenMyOrders(LogInToHome());
+            var groups = OpenMyOrders(LogInPastIntro());
             List<Order> mine;
             lock (Store) mine = Store.Orders.Where(o => o.Identification == Document || o.UsrCreation == Document + "_CC").ToList();
             Func<Order, string> groupOf = o => o.Status == "Entregado" || o.Status == "Cancelado" ? o.Status : InProcess;
@@ -147,7 +138,7 @@ namespace AppMedicamentos.Tests
         {
             var order = NewOrderToProcess();
             var id = order.Id.ToString();
-            var detail = OpenOrder(OpenMyOrders(LogInToHome()), InProcess, id);
+            var detail = OpenOrder(OpenMyOrders(LogInPastIntro()), InProcess, id);
             Assert.True(ShowsButton(detail, "Cancelar"));
 
             Phone.Answer("Sí");
@@ -173,7 +164,7 @@ namespace AppMedicamentos.Tests
         public void Cancel_AnsweredNoOrRefusedByTheServer_KeepsTheOrder()
         {
             var order = NewOrderToProcess();
-            var detail = OpenOrder(OpenMyOrders(LogInToHome()), InProcess, order.Id.ToString());
+            var detail = OpenOrder(OpenMyOrders(LogInPastIntro()), InProcess, order.Id.ToString());
 
             Phone.Answer("No");
             User.Click(ButtonWithText(detail, "Cancelar"));
@@ -200,7 +191,7 @@ namespace AppMedicamentos.Tests
         [Fact]
         public void Tracking_OrderOnItsWay_OpensTheMapOnTheTrackingAddress()
         {
-            var detail = OpenOrder(OpenMyOrders(LogInToHome()), InProcess, "1002");
+            var detail = OpenOrder(OpenMyOrders(LogInPastIntro()), InProcess, "1002");
             Assert.False(ShowsButton(detail, "Cancelar"));
 
             User.Click(ButtonWithText(detail, "Seguimiento"));
@@ -218,7 +209,7 @@ namespace AppMedicamentos.Tests
         [Fact]
         public async Task Attachments_ImageOpensTheViewer_PdfOpensOnTheDevice_FormulaOpensItsDetail()
         {
-            var groups = OpenMyOrders(LogInToHome());
+            var groups = OpenMyOrders(LogInPastIntro());
 
             // a photo: downloaded to the phone and shown
             var detail = OpenOrder(groups, "Cancelado", "1004");

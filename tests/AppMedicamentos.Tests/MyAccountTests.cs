@@ -13,37 +13,17 @@ namespace AppMedicamentos.Tests
     /// <summary>Jobs 26 to 31: buy online, my account, edit profile, my addresses, notifications and their settings.</summary>
     public class MyAccountTests : AppTest
     {
-        // The sample user of stubs/Server/data.json
-        private const string Document = "1020304050";
-
         public MyAccountTests(AppFixture fixture) : base(fixture)
         {
             DeliveredOrdersRated();
         }
 
-        private string Message(string name) => Fixture.Store.Messages[name];
-
         private AppMedicamentos.Server.Patient Patient => Fixture.Store.FindPatient("CC", Document);
-
-        /// <summary>Logs in the sample user on a fresh install and walks past the intro to the home page.</summary>
-        private HomePage Home()
-        {
-            LogIn(Start(), "Cédula ciudadanía", Document, "Clave.2020");
-            TapText(WaitForPage<CarouselPage>(), "Saltar intro");
-            return WaitForPage<HomePage>();
-        }
-
-        /// <summary>The tab "Mi cuenta" of the page's tab bar.</summary>
-        private static AdminProfilePage MyAccount(Page page)
-        {
-            User.Tap(page.FindByName<ToolbarButton>("mnuMainMenu").FindByName<StackLayout>("stlProfile"));
-            return WaitForPage<AdminProfilePage>();
-        }
 
         [Fact]
         public void BuyMedicines_OpensTheShopOfTheParameters()
         {
-            TapText(Home(), "Comprar medicamentos");
+            TapText(LogInPastIntro(), "Comprar medicamentos");
 
             Until(() => Phone.History.Any(s => s.Kind == Phone.Uri), "a page opened");
             var shop = Fixture.Store.Parameters.Single(p => p.Key == "URLPurchaseMedicine").Value;
@@ -53,7 +33,7 @@ namespace AppMedicamentos.Tests
         [Fact]
         public async Task MyAccount_ShowsTheUserAndOpensEachOption()
         {
-            var profile = MyAccount(Home());
+            var profile = OpenMyAccount(LogInPastIntro());
             var user = Fixture.Store.FindUser(Document + "_2");
             Assert.Equal(user.GivenName + " " + user.Surname, Named<Label>(profile, "lblUserFullName").Text);
 
@@ -94,7 +74,7 @@ namespace AppMedicamentos.Tests
             var seeded = Fixture.Store.Addresses.ToList();
             try
             {
-                TapText(MyAccount(Home()), "Mis ubicaciones");
+                TapText(OpenMyAccount(LogInPastIntro()), "Mis ubicaciones");
                 var places = WaitForPage<ProfileManagementPage>();
                 var store = Fixture.Store;
                 Assert.Equal(store.Addresses.Where(a => a.Identification == Document && a.Available == "1").OrderByDescending(a => long.Parse(a.IdAddress))
@@ -146,7 +126,7 @@ namespace AppMedicamentos.Tests
         public void NewAddress_AsksForTheDepartmentFirstAndForEveryField()
         {
             var count = Fixture.Store.Addresses.Count;
-            TapText(MyAccount(Home()), "Mis ubicaciones");
+            TapText(OpenMyAccount(LogInPastIntro()), "Mis ubicaciones");
             User.Click(ButtonWithText(WaitForPage<ProfileManagementPage>(), "Agregar ubicación"));
             var form = WaitForPage<AddressManagerPage>();
 
@@ -171,7 +151,7 @@ namespace AppMedicamentos.Tests
             try
             {
                 // the user cancels order 1001: the app calls notify, which stores a notification
-                var profile = MyAccount(Home());
+                var profile = OpenMyAccount(LogInPastIntro());
                 TapText(profile, "Estado de mis pedidos");
                 var groups = WaitForPage<OrderStatusPage>();
                 var group = (Element)User.Descendants(groups).OfType<Span>().First(s => s.Text == "En proceso");
@@ -185,7 +165,7 @@ namespace AppMedicamentos.Tests
                 User.Click(ButtonWithText(WaitForPage<OrderCanceledPage>(), "Volver al inicio"));
                 var stored = Fixture.Store.Notifications.Single(n => n.OrderId == "1001");
 
-                TapText(MyAccount(WaitForPage<HomePage>()), "Notificaciones");
+                TapText(OpenMyAccount(WaitForPage<HomePage>()), "Notificaciones");
                 var page = WaitForPage<NotificationsPage>();
                 // newest first, each with its date in words ("Viernes 11 de diciembre 2026") and its message
                 Func<string, string> shown = date =>
@@ -213,7 +193,7 @@ namespace AppMedicamentos.Tests
             var (email, phone, patientEmail, patientPhone) = (user.Email, user.Cellphone, Patient.Email, Patient.Phone);
             try
             {
-                TapText(MyAccount(Home()), "Editar mi perfil");
+                TapText(OpenMyAccount(LogInPastIntro()), "Editar mi perfil");
                 var edit = WaitForPage<AccountEditPage>();
                 Assert.Equal(email, edit.FindByName<EntryImage>("txtEmail").GetEntry().Text);
 
@@ -233,7 +213,7 @@ namespace AppMedicamentos.Tests
                 Assert.Equal(("laura.gomez@correo.co", "3105556677"), (Patient.Email, Patient.Phone));
 
                 // the saved session holds the new values: after a restart the form shows them
-                TapText(MyAccount(Start(freshInstall: false)), "Editar mi perfil");
+                TapText(OpenMyAccount(Start(freshInstall: false)), "Editar mi perfil");
                 edit = WaitForPage<AccountEditPage>();
                 Assert.Equal("laura.gomez@correo.co", edit.FindByName<EntryImage>("txtEmail").GetEntry().Text);
                 Assert.Equal("310-555-66-77", edit.FindByName<CustomRenderEntry>("txtCelphone").Text);
@@ -252,7 +232,7 @@ namespace AppMedicamentos.Tests
             try
             {
                 // from the button of the notifications (the option of "Mi cuenta" opens the same page)
-                TapText(MyAccount(Home()), "Notificaciones");
+                TapText(OpenMyAccount(LogInPastIntro()), "Notificaciones");
                 User.Click(ButtonWithText(WaitForPage<NotificationsPage>(), "Administrar notificaciones"));
                 var manage = WaitForPage<NotificationsManagePage>();
                 var switches = User.Descendants(manage).OfType<Switch>().ToList();

@@ -12,25 +12,9 @@ namespace AppMedicamentos.Tests
     /// forgotten password, log out.</summary>
     public class StartAndAccountTests : AppTest
     {
-        // The sample user of stubs/Server/data.json
-        private const string Document = "1020304050";
-        private const string Password = "Clave.2020";
-        private const string Cedula = "Cédula ciudadanía";
-
         public StartAndAccountTests(AppFixture fixture) : base(fixture)
         {
             DeliveredOrdersRated();
-        }
-
-        private string Message(string name) => Fixture.Store.Messages[name];
-
-        /// <summary>Logs in the sample user on a fresh install and walks past the intro to the home page.</summary>
-        private HomePage LogInPastIntro()
-        {
-            LogIn(Start(), Cedula, Document, Password);
-            var intro = WaitForPage<CarouselPage>();
-            TapText(intro, "Saltar intro");
-            return WaitForPage<HomePage>();
         }
 
         [Fact]
@@ -227,8 +211,7 @@ namespace AppMedicamentos.Tests
         {
             LogInPastIntro();
             var home = Start(freshInstall: false);
-            User.Tap(home.FindByName<ToolbarButton>("mnuMainMenu").FindByName<StackLayout>("stlProfile"));
-            var profile = WaitForPage<AdminProfilePage>();
+            var profile = OpenMyAccount(home);
             var sessions = Fixture.Store.Sessions.Count;
 
             Phone.Answer("Sí");

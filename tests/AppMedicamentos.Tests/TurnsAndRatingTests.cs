@@ -18,11 +18,6 @@ namespace AppMedicamentos.Tests
     /// <summary>Jobs 23 to 25: rate a delivered order, request a turn, see and cancel my turns.</summary>
     public class TurnsAndRatingTests : AppTest, IDisposable
     {
-        // The sample user of stubs/Server/data.json
-        private const string Document = "1020304050";
-        private const string Password = "Clave.2020";
-        private const string Cedula = "Cédula ciudadanía";
-
         public TurnsAndRatingTests(AppFixture fixture) : base(fixture)
         {
         }
@@ -34,8 +29,6 @@ namespace AppMedicamentos.Tests
             CrossGeolocator.Position = null;
         }
 
-        private string Message(string name) => Fixture.Store.Messages[name];
-
         private string TurnEmail => Fixture.Store.FindPatient("CC", Document).EmailTurn;
 
         private List<Turn> MyTurns(string status) => Fixture.Store.Turns.Where(t => t.Email == TurnEmail && t.Status == status).ToList();
@@ -43,18 +36,10 @@ namespace AppMedicamentos.Tests
         private static bool Shows(Element page, string text) =>
             User.Descendants(page).Any(e => (e as Label)?.Text == text || (e as Span)?.Text == text);
 
-        private HomePage LogInPastIntro()
-        {
-            LogIn(Start(), Cedula, Document, Password);
-            TapText(WaitForPage<CarouselPage>(), "Saltar intro");
-            return WaitForPage<HomePage>();
-        }
-
         /// <summary>"Mi cuenta", then "Mis turnos".</summary>
         private static void OpenMyTurns(Page page)
         {
-            User.Tap(page.FindByName<ToolbarButton>("mnuMainMenu").FindByName<StackLayout>("stlProfile"));
-            TapText(WaitForPage<AdminProfilePage>(), "Mis turnos");
+            TapText(OpenMyAccount(page), "Mis turnos");
         }
 
         [Fact]
