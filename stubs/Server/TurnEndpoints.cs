@@ -140,7 +140,7 @@ public static class TurnEndpoints
         return new Dictionary<string, object>
         {
             ["sala"] = new { id = o.Id, nombre = o.ServiceName, oficina = new { id = o.Id, nombre = o.Name, direccion = o.Address, coordenadaGeografica = new { latitud = o.Latitude, longitud = o.Longitude, distanciaKm = 0 }, limiteTurnos = o.TurnsLimit } },
-            ["turnoDigiturno"] = new Dictionary<string, object> { ["id"] = t.Id, ["secuencia "] = t.Sequence },
+            ["turnoDigiturno"] = new Dictionary<string, object> { ["id"] = t.Id, ["secuencia"] = t.Sequence },
             ["servicio"] = ServiceShape(o, store),
             ["entidad"] = new { id = t.EntityId, nombre = o.EntityName, implementarModeloAutenticacion = false, icono = (string)null, idGrupoEmpresarial = 0, distanciaMinimaCreacionTurno = 0 },
             ["notificaciones"] = new object[0],

@@ -188,6 +188,7 @@ namespace AppMedicamentos.Tests
         {
             var patient = new AppMedicamentos.Server.PatientDocument("CC", Document);
             var module = Fixture.Store.Parameters.Single(p => p.Key == "OrderModule");
+            var vulnerability = Fixture.Store.ServiceAccounts.Single(a => a.UserName == "YOUR_USER_NAME");
             Func<Page, IEnumerable<string>> conditions = page => Texts(page).Where(Fixture.Store.Messages.ContainsValue);
             try
             {
@@ -205,6 +206,15 @@ namespace AppMedicamentos.Tests
                 Assert.Equal(new[] { "SECOND_TEXT_TO_START_ORDER", "FIRST_TEXT_TO_START_ORDER_VULNERABLE" }.Select(Message), conditions(start));
                 Assert.False(Visible(ButtonWithText(start, "Entrega presencial")));
 
+                // the vulnerability check fails: the usual conditions
+                Fixture.Store.ServiceAccounts.Remove(vulnerability);
+                Back();
+                TapText(WaitForPage<HomePage>(), "Solicitar medicamentos");
+                start = WaitForPage<OrderStartPage>();
+                Assert.Equal(new[] { "THIRD_TEXT_TO_START_ORDER_NO_VULNERABLE", "SECOND_TEXT_TO_START_ORDER", "FIRST_TEXT_TO_START_ORDER" }.Select(Message),
+                             conditions(start));
+                Fixture.Store.ServiceAccounts.Add(vulnerability);
+
                 module.Value = "0";
                 TapText(Start(freshInstall: false), "Solicitar medicamentos");
                 WaitForAlert(Message("MESSAGE_MODULE_OFF"));
@@ -213,6 +223,7 @@ namespace AppMedicamentos.Tests
             finally
             {
                 Fixture.Store.VulnerablePatients.Remove(patient);
+                if (!Fixture.Store.ServiceAccounts.Contains(vulnerability)) Fixture.Store.ServiceAccounts.Add(vulnerability);
                 module.Value = "1";
             }
         }

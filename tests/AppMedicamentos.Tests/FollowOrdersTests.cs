@@ -221,6 +221,26 @@ namespace AppMedicamentos.Tests
             Assert.True(Shows(viewer.FindByName<Image>("imgPath")));
             Assert.Equal(photo.Content, File.ReadAllBytes(file));
 
+            // a photo the server can't give at the moment: nothing is kept, and it shows once the server has it
+            await viewer.Navigation.PopAsync();
+            await detail.Navigation.PopAsync();
+            await Phone.CurrentPage.Navigation.PopAsync();
+            var later = new OrderFile { Name = "reverso.jpg", ContentType = "image/jpeg", Content = photo.Content };
+            lock (Store) StoredOrder("1004").Files.Add(later);
+            detail = OpenOrder(groups, "Cancelado", "1004");
+            lock (Store) StoredOrder("1004").Files.Remove(later);
+            TapRow(detail, later.Name);
+            WaitForAlert("Lo solucionaremos en breve");
+            Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(file), later.Name)));
+            await detail.Navigation.PopAsync();
+            await Phone.CurrentPage.Navigation.PopAsync();
+            lock (Store) StoredOrder("1004").Files.Add(later);
+            detail = OpenOrder(groups, "Cancelado", "1004");
+            TapRow(detail, later.Name);
+            viewer = WaitForPage<WatchImagePage>();
+            Assert.Equal(later.Content, File.ReadAllBytes(((FileImageSource)viewer.FindByName<Image>("imgPath").Source).File));
+            lock (Store) StoredOrder("1004").Files.Remove(later);
+
             // a PDF: the device opens its address
             await viewer.Navigation.PopAsync();
             await detail.Navigation.PopAsync();

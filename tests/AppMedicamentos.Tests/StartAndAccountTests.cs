@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Sockets;
 using AppMedicamentos.Controls;
 using AppMedicamentos.Views;
 using AppMedicamentos.Views.Security;
@@ -35,6 +37,51 @@ namespace AppMedicamentos.Tests
             // the version check asks the store's page: unreachable, it is logged; else an older version is told to update
             Until(() => Fixture.Store.Logs.Skip(logs).Any(l => l.Messages.Contains("ultima versión")) ||
                         Phone.History.Any(s => s.Text == Message("APPLICATION_OUTDATED")), "the version check");
+
+            // a saved session that can't be read: the error, then the login
+            File.WriteAllText(Fixture.AppFile(Session), "no es una sesión");
+            Assert.IsType<LoginPage>(Start(freshInstall: false));
+            WaitForAlert("Lo solucionaremos en breve");
+        }
+
+        [Fact]
+        public async Task Open_SlowBackend_OnCreateReturnsWhileTheParametersLoad()
+        {
+            // a backend that answers only once the gate opens
+            var gate = new TaskCompletionSource();
+            var backend = new Uri(Fixture.Server.Urls.First());
+            var slow = new TcpListener(IPAddress.Loopback, 0);
+            slow.Start();
+            _ = Task.Run(async () =>
+            {
+                while (true)
+                {
+                    var phone = await slow.AcceptTcpClientAsync();
+                    _ = Task.Run(async () =>
+                    {
+                        await gate.Task;
+                        var server = new TcpClient();
+                        await server.ConnectAsync(backend.Host, backend.Port);
+                        await Task.WhenAny(phone.GetStream().CopyToAsync(server.GetStream()), server.GetStream().CopyToAsync(phone.GetStream()));
+                    });
+                }
+            });
+            var url = Environment.GetEnvironmentVariable("APPMEDICAMENTOS_API_URL");
+            Environment.SetEnvironmentVariable("APPMEDICAMENTOS_API_URL", $"http://127.0.0.1:{((IPEndPoint)slow.LocalEndpoint).Port}/");
+            try
+            {
+                File.Delete(Fixture.AppFile(Session));
+                Phone.Clear();
+                var launcher = AppMedicamentos.AndroidHost.Launcher.Start();
+                Assert.True(await Task.WhenAny(launcher.Created, Task.Delay(TimeSpan.FromSeconds(5))) == launcher.Created, "OnCreate waited for the backend");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("APPMEDICAMENTOS_API_URL", url);
+                gate.SetResult();
+            }
+            WaitForPage<LoginPage>();
+            slow.Stop();
         }
 
         [Fact]
@@ -177,6 +224,23 @@ namespace AppMedicamentos.Tests
             User.Click(ButtonWithText(passwords, "Crear cuenta"));
             WaitForAlert(Message("USUARIO_EXISTE"), shown);
             Assert.Equal(Password, Fixture.Store.FindUser(Document + "_2").Password);
+        }
+
+        [Fact]
+        public void CreateAccount_TermsSentenceWithoutItsLinks_ThePagesStillWork()
+        {
+            var terms = Fixture.Store.Messages["ACEPTAR_TERMINOS_POLITICAS1"];
+            Fixture.Store.Messages["ACEPTAR_TERMINOS_POLITICAS1"] = "Acepto los términos y condiciones";
+            try
+            {
+                var passwords = CreateAccountFirstStep("6655443322");
+                Until(() => Fixture.Store.Logs.Any(l => l.Messages.Contains("LoadMessagess")), "the error logged");
+                Assert.Contains(User.Descendants(passwords).OfType<Span>(), s => s.Text == "Acepto los términos y condiciones");
+            }
+            finally
+            {
+                Fixture.Store.Messages["ACEPTAR_TERMINOS_POLITICAS1"] = terms;
+            }
         }
 
         [Fact]

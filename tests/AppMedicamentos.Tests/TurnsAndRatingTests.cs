@@ -56,6 +56,16 @@ namespace AppMedicamentos.Tests
             rate.FindByName<Slider>("sldQualifier").Value = 4;
             Assert.Equal("Me gustó", Named<Label>(rate, "lblQualifyValueString").Text);
             User.Descendants(rate).OfType<CustomEditor>().Single().FindByName<Editor>("txtEditor").Text = "Llegó a tiempo";
+
+            // rated meanwhile from another phone: the server refuses, and the rating page stays
+            delivered.Qualification = "2";
+            User.Click(ButtonWithText(rate, "Calificar"));
+            WaitForAlert("Lo solucionaremos en breve");
+            Until(() => !Phone.IsLoading, "the rating answered");
+            Assert.Same(rate, Phone.CurrentPage);
+            Assert.Equal("2", delivered.Qualification);
+
+            delivered.Qualification = null;
             User.Click(ButtonWithText(rate, "Calificar"));
 
             var thanks = WaitForPage<AfterQualifyServicePage>();

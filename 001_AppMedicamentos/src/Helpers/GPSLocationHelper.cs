@@ -46,7 +46,7 @@ namespace AppMedicamentos.Helpers
                 if (savedPosition == null)
                     savedPosition = await GetCurrentLocation();
 
-                if (!await UtilsHelper.CheckPermissions(Permission.Location))
+                if (savedPosition == null || !await UtilsHelper.CheckPermissions(Permission.Location))
                     return addresses.ToList();
 
                 addresses = await CrossGeolocator.Current

@@ -71,7 +71,7 @@ namespace AppMedicamentos.Controls
             stlOrder.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(SeletedItemToolBar), CommandParameter = EnumPages.OrderStart });
             stlTurn.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(SeletedItemToolBar), CommandParameter = EnumPages.Turn });
             stlProfile.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(SeletedItemToolBar), CommandParameter = EnumPages.AdminProfile });
-            SeletedItemToolBar(pageActive);
+            SelectIconActive(pageActive);
         }
         #endregion
         #region Metodos/Funciones Privadas

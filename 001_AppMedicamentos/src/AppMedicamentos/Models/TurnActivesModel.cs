@@ -118,7 +118,7 @@ namespace AppMedicamentos.Models.Turns
         [JsonProperty(PropertyName = "id")]
         public int Id { get; set; }
 
-        [JsonProperty(PropertyName = "secuencia ")]
+        [JsonProperty(PropertyName = "secuencia")]
         public int Sequence { get; set; }
     }
 

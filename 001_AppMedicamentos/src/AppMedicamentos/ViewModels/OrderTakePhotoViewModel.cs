@@ -116,7 +116,7 @@ namespace AppMedicamentos.ViewModels
                         "¡UPS! Lo sentimos se ha presentado un error", string.Format("El archivo seleccionado no está permitido debe ser: {0}", ".pdf,.jpg,.png,.jpeg"), "Aceptar");
                     return;
                 }
-                else if (mediaFile.GetStream().Length > 5000000)
+                else if (new FileInfo(mediaFile.Path).Length > 5000000)
                 {
                     await Application.Current.MainPage.DisplayAlert(
                         "¡UPS! Lo sentimos se ha presentado un error", string.Format("Las imágenes no deben ser mayor a {0}MB, inténtelo de nuevo.", ConvertHelpers.BytesToMegaBytes(5000000)), "Aceptar");
@@ -190,12 +190,17 @@ namespace AppMedicamentos.ViewModels
         private async Task AddFile(MediaFile mediaFile)
         {
             var fileInfo = new FileInfo(mediaFile.Path);
-            var model = new FilesGaleryItemViewModel()
+            FilesGaleryItemViewModel model;
+            using (mediaFile)
+            using (var stream = mediaFile.GetStream())
             {
-                Name = fileInfo.Name,
-                ImagePath = mediaFile.Path,
-                FileArray = FilesHelper.ReadFully(mediaFile.GetStream())
-            };
+                model = new FilesGaleryItemViewModel()
+                {
+                    Name = fileInfo.Name,
+                    ImagePath = mediaFile.Path,
+                    FileArray = FilesHelper.ReadFully(stream)
+                };
+            }
             await AttachFile(model);
         }
 
@@ -246,7 +251,7 @@ namespace AppMedicamentos.ViewModels
                     MessagesHelper.LoadActivityIndicator(true);
                     if (mediaFile != null)
                     {
-                        if (mediaFile.GetStream().Length > 20000000)
+                        if (new FileInfo(mediaFile.Path).Length > 20000000)
                         {
                             await Application.Current.MainPage.DisplayAlert(
                                 "¡UPS! Lo sentimos se ha presentado un error", string.Format("Las imágenes no deben ser mayor a {0}MB, inténtelo de nuevo.", ConvertHelpers.BytesToMegaBytes(20000000)), "Aceptar");

@@ -48,7 +48,7 @@ namespace AppMedicamentos.ViewModels
                 var model = obj as PathImagesViewModel;
                 FileInfo extensionFile = new FileInfo(model.FileName);
 
-                if (extensionFile.Extension.Equals(".pdf"))
+                if (extensionFile.Extension.Equals(".pdf", StringComparison.OrdinalIgnoreCase))
                 {
                     Device.OpenUri(new Uri(model.Path));
                     MessagesHelper.LoadActivityIndicator(false);

@@ -152,7 +152,7 @@ namespace AppMedicamentos.ViewModels
                 _urls.URL_BASE_ADDRESSHISTORY, _urls.SERVICE_PRE_FIX_ORDER, _urls.CONTROLLER_ORDERCHANGESTATUS,
                 _urls.TYPE_TOKEN_BEARER, token, changeOrderStatus);
 
-            if (!qualifyResponse.IsSuccess)
+            if (!qualifyResponse.IsSuccess || !((Resultado)qualifyResponse.Result).Codigo.Equals("100"))
             {
                 await Application.Current.MainPage.DisplayAlert("¡UPS! Lo sentimos se ha presentado un error", "Lo solucionaremos en breve, por favor inténtalo más tarde", "Aceptar");
                 resultado =  false;
@@ -169,16 +169,14 @@ namespace AppMedicamentos.ViewModels
             try
             {
                 var token = await this.GetToken();
-                if (!string.IsNullOrEmpty(token))
+                if (!string.IsNullOrEmpty(token) && await this.SendQualifiService(token))
                 {
-                    await this.SendQualifiService(token);
+                    await this.mainViewModel.NavigationHandler.PopModalAsync(true);
+
+                    this.mainViewModel.AfterQualifyService = new AfterQualifyServiceViewModel();
+                    await this.mainViewModel.AfterQualifyService.InitializatePage();
+                    await this.mainViewModel.NavigationHandler.PushModalAsync(new AfterQualifyServicePage(), true);
                 }
-
-                await this.mainViewModel.NavigationHandler.PopModalAsync(true);
-
-                this.mainViewModel.AfterQualifyService = new AfterQualifyServiceViewModel();
-                await this.mainViewModel.AfterQualifyService.InitializatePage();
-                await this.mainViewModel.NavigationHandler.PushModalAsync(new AfterQualifyServicePage(), true);
             }
             catch (System.Exception e)
             {

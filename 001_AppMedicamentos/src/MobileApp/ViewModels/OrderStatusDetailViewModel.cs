@@ -529,6 +529,7 @@ namespace AppMedicamentos.ViewModels
             catch (Exception ex)
             {
                 await Log.TraceLogError("Error OrderStatusDetailViewModel/NotifyChangeStatus Method", ex);
+                result = false;
             }
 
             return result;

@@ -48,7 +48,7 @@ namespace AppMedicamentos.Droid
                 else
                 {
                     // Inicia o download do arquivo
-                    client.DownloadFileAsync(new Uri(url), nomeArquivo);
+                    client.DownloadFileAsync(new Uri(url), nomeArquivo, nomeArquivo);
                 }
             }
             catch (Exception ex)
@@ -66,6 +66,9 @@ namespace AppMedicamentos.Droid
             // Verifica ocorreu erro
             if (e.Error != null)
             {
+                // Apaga o arquivo incompleto
+                File.Delete((string)e.UserState);
+
                 // Dispara um evento
                 if (OnFileDownloaded != null)
                 {
@@ -75,7 +78,7 @@ namespace AppMedicamentos.Droid
             else if (OnFileDownloaded != null)
             {
                 // Dispara um evento
-                OnFileDownloaded(this, new DownloadEventArgs(true, PathFile));
+                OnFileDownloaded(this, new DownloadEventArgs(true, (string)e.UserState));
             }
         }
     }

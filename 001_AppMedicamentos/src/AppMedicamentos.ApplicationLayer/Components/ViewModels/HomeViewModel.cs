@@ -257,6 +257,9 @@ namespace AppMedicamentos.ViewModels
             catch (Exception ex)
             {
                 await Log.TraceLogError("Error en HomeViewModel/InitializateViewModel", ex);
+                await Application.Current.MainPage.DisplayAlert("¡UPS! Lo sentimos se ha presentado un error", "Lo solucionaremos en breve, por favor inténtalo más tarde", "Aceptar");
+                MessagesHelper.LoadActivityIndicator(false);
+                return false;
             }
             MessagesHelper.LoadActivityIndicator(false);
 

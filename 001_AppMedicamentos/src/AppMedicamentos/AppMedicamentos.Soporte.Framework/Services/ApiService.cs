@@ -728,7 +728,7 @@ namespace AppMedicamentos.Services
 
                 if (!response.IsSuccessStatusCode)
                 {
-                    var err = JsonConvert.DeserializeObject<APIResponse>(result);
+                    var err = JsonConvert.DeserializeObject<APIResponse>(result) ?? new APIResponse { Message = response.StatusCode.ToString() };
                     err.IsSuccess = false;
                     return err;
                 }
@@ -774,7 +774,7 @@ namespace AppMedicamentos.Services
 
                 if (!response.IsSuccessStatusCode)
                 {
-                    var err = JsonConvert.DeserializeObject<APIResponse>(result);
+                    var err = JsonConvert.DeserializeObject<APIResponse>(result) ?? new APIResponse { Message = response.StatusCode.ToString() };
                     err.IsSuccess = false;
                     return err;
                 }
@@ -824,7 +824,7 @@ namespace AppMedicamentos.Services
 
                 if (!response.IsSuccessStatusCode)
                 {
-                    var err = JsonConvert.DeserializeObject<APIResponse>(result);
+                    var err = JsonConvert.DeserializeObject<APIResponse>(result) ?? new APIResponse { Message = response.StatusCode.ToString() };
                     err.IsSuccess = false;
                     return err;
                 }
@@ -888,7 +888,7 @@ namespace AppMedicamentos.Services
 
                 if (!response.IsSuccessStatusCode)
                 {
-                    var err = JsonConvert.DeserializeObject<APIResponse>(result);
+                    var err = JsonConvert.DeserializeObject<APIResponse>(result) ?? new APIResponse { Message = response.StatusCode.ToString() };
                     err.IsSuccess = false;
                     err.UrlService = urlBase + " " + url;
                     return err;
@@ -944,7 +944,7 @@ namespace AppMedicamentos.Services
                 {
                     IsSuccess = true,
                     Message = "OK",
-                    Result = result
+                    Result = jsonResult
                 };
 
             }
@@ -1048,7 +1048,7 @@ namespace AppMedicamentos.Services
 
                 if (!response.IsSuccessStatusCode)
                 {
-                    var err = JsonConvert.DeserializeObject<APIResponse>(result);
+                    var err = JsonConvert.DeserializeObject<APIResponse>(result) ?? new APIResponse { Message = response.StatusCode.ToString() };
                     err.IsSuccess = false;
                     return err;
                 }
@@ -1093,7 +1093,7 @@ namespace AppMedicamentos.Services
 
                 if (!response.IsSuccessStatusCode)
                 {
-                    var err = JsonConvert.DeserializeObject<APIResponse>(result);
+                    var err = JsonConvert.DeserializeObject<APIResponse>(result) ?? new APIResponse { Message = response.StatusCode.ToString() };
                     err.IsSuccess = false;
                     return err;
                 }
@@ -1144,7 +1144,7 @@ namespace AppMedicamentos.Services
 
                 if (!response.IsSuccessStatusCode)
                 {
-                    var err = JsonConvert.DeserializeObject<APIResponse>(result);
+                    var err = JsonConvert.DeserializeObject<APIResponse>(result) ?? new APIResponse { Message = response.StatusCode.ToString() };
                     err.IsSuccess = false;
                     return err;
                 }
@@ -1186,7 +1186,7 @@ namespace AppMedicamentos.Services
 
                 if (!response.IsSuccessStatusCode)
                 {
-                    var err = JsonConvert.DeserializeObject<APIResponse>(result);
+                    var err = JsonConvert.DeserializeObject<APIResponse>(result) ?? new APIResponse { Message = response.StatusCode.ToString() };
                     err.IsSuccess = false;
                     err.UrlService = url;
                     return err;

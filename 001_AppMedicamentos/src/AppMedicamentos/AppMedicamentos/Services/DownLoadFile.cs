@@ -30,10 +30,11 @@ namespace AppMedicamentos.Services
 
         public void DownLoad()
         {
+            IDownloader downloader = null;
+            EventHandler<DownloadEventArgs> fileDownloaded = null;
             try
             {
-                IDownloader downloader = DependencyService.Get<IDownloader>();
-                EventHandler<DownloadEventArgs> fileDownloaded = null;
+                downloader = DependencyService.Get<IDownloader>();
                 fileDownloaded = (sender, e) =>
                 {
                     downloader.OnFileDownloaded -= fileDownloaded;
@@ -45,6 +46,8 @@ namespace AppMedicamentos.Services
             }
             catch (Exception)
             {
+                if (downloader != null)
+                    downloader.OnFileDownloaded -= fileDownloaded;
                 isFinished = true;
             }
         }

@@ -200,6 +200,7 @@ namespace AppMedicamentos.ViewModels.Orders
             catch (Exception ex)
             {
                 var result = await Log.TraceLogError("Error CreateAddressViewModel/SaveAddress Method", ex);
+                await MessagesHelper.ShowMessage("Lo solucionaremos en breve, por favor inténtalo más tarde", "¡UPS! Lo sentimos se ha presentado un error");
             }
             MessagesHelper.LoadActivityIndicator(false);
         }

@@ -123,7 +123,7 @@ namespace AppMedicamentos.ViewModels.Orders
             token,
             $"?tipoIdentificacion={this.mainViewModel.UserInfo.IdentificationType}&identificacion={this.mainViewModel.UserInfo.Identification}");
 
-            var IsVulnerable = ((APIVulnerablePacientResult)responseVulnerable.Result).Resultado.Codigo == "100";
+            var IsVulnerable = responseVulnerable.IsSuccess && ((APIVulnerablePacientResult)responseVulnerable.Result).Resultado.Codigo == "100";
 
             MessageCMSModel message = null;
             if (IsVulnerable)
@@ -174,7 +174,7 @@ namespace AppMedicamentos.ViewModels.Orders
         private async void CreateTurns()
         {
             var messageTurns = await this.contentService.GetMessageByName(    "MESSAGE_CONFIRM_CANCEL_ORDER");
-            await MessagesHelper.ShowMessage(messageTurns.Content, "¡UPS! Lo sentimos se ha presentado un error", "Aceptar");
+            await MessagesHelper.ShowMessage(messageTurns.Content, "Alerta", "Aceptar");
 
             Xamarin.Forms.Device.OpenUri(new Uri(
                     this.mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.URL_ORRDER_TURN)));

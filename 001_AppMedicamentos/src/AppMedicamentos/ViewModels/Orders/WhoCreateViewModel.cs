@@ -89,7 +89,7 @@ namespace AppMedicamentos.ViewModels.Orders
                 await this.mainViewModel.OrderMake.InitializatePage();
                 await this.mainViewModel.NavigationHandler.PushAsync(new OrderMakePage(), true);
             }
-            else
+            else if (this.SelectToOther)
             {
                 this.mainViewModel.ThirdPeople = new ThirdPeopleViewModel();
                 await this.mainViewModel.ThirdPeople.InitializePage();

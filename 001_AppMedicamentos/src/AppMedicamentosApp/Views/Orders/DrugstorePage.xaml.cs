@@ -169,7 +169,7 @@ namespace AppMedicamentos.Views.Orders
         private void ListDrugstore() {
             MessagesHelper.LoadActivityIndicator(true);
             var drugstores = MainViewModel.GetInstance().Drugstore.Drugstores;
-            if (drugstores != null && drugstores.Any()) {
+            if (drugstores != null) {
                 Device.BeginInvokeOnMainThread(async () => {
                     await FormBuilder(drugstores);
                 });

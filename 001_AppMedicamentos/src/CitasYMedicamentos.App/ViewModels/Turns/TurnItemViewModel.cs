@@ -132,6 +132,10 @@ namespace AppMedicamentos.ViewModels
                     result = true;
                 }
             }
+            else
+            {
+                await Application.Current.MainPage.DisplayAlert("¡UPS! Lo sentimos se ha presentado un error", "Lo solucionaremos en breve, por favor inténtalo más tarde", "Aceptar");
+            }
             return result;
         }
         #endregion Methods

@@ -153,7 +153,11 @@ namespace AppMedicamentos.ViewModels
             }
             else
             {
+                await Application.Current.MainPage.DisplayAlert("¡UPS! Lo sentimos se ha presentado un error", "Lo solucionaremos en breve, por favor inténtalo más tarde", "Aceptar");
+
                 returned = false;
+                //Desbloqueo principal
+                await MainViewModel.GetInstance().NavigationHandler.PopToRootAsync(true);
             }
             return returned;
         }
@@ -182,7 +186,7 @@ namespace AppMedicamentos.ViewModels
             {
                 result = resultPaciente.Patients.FirstOrDefault();
             }
-            return result.EmailTurn;
+            return result?.EmailTurn;
         }
 
         /// <summary> Método encargado de transformar la lista de turnos programados en una lista del modelo para

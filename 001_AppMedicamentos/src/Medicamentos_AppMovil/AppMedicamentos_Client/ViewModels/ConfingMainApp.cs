@@ -7,6 +7,7 @@ using AppMedicamentos.Models;
 using AppMedicamentos.Models.Configuration;
 using AppMedicamentos.Services;
 using AppMedicamentos.APIModels;
+using AppMedicamentos.Helpers;
 using AppMedicamentos.Soporte.Framework.Constants;
 using AppMedicamentos.Soporte.Framework.Enumerators;
 using AppMedicamentos.Soporte.Framework.Helpers;
@@ -101,6 +102,10 @@ namespace AppMedicamentos.ViewModels.Configuration
             }
             catch (Exception)
             {
+                //No se pudo cargar el inicio (p. ej. la sesión guardada): se muestra el ingreso
+                Application.Current.MainPage = new NavigationPage(new LoginPage());
+                mainModel.NavigationHandler = Application.Current.MainPage.Navigation;
+                await MessagesHelper.ShowMessage("Lo solucionaremos en breve, por favor inténtalo más tarde", "¡UPS! Lo sentimos se ha presentado un error", "Aceptar");
             }
         }
 

@@ -410,13 +410,13 @@ namespace AppMedicamentos.ViewModels
                 {
                     drugstoreId = mainViewModel.Drugstore.DrugstoreSelected.Id;
                     idAddress = mainViewModel.Drugstore.DrugstoreSelected.AddressId;
+                    comments = string.Empty;
                 }
                 else
                 {
                     idAddress = mainViewModel.OrderMake2.SelectedAddress.IdAddress;
                     comments = mainViewModel.OrderMake2.SelectedAddress.Comments;
                 }
-                comments = string.Empty;
                 userCreated = mainViewModel.UserInfo.UserID;
                 channel = "VALLANO";
 

@@ -14,7 +14,7 @@ namespace AppMedicamentos.Views.Orders
         {
             InitializeComponent();
             mainViewModel = MainViewModel.GetInstance();
-            mnuMainMenu.SelectIconActive(EnumPages.Orders);
+            mnuMainMenu.SelectIconActive(EnumPages.OrderStart);
         }
         protected override async void OnAppearing()
         {

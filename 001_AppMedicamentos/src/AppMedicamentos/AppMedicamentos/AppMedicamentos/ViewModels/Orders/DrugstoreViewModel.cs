@@ -113,7 +113,8 @@ namespace AppMedicamentos.ViewModels.Orders
             try
             {
                 returned = await LoadLocalityZone(cityId);
-                await LoadDrugstores(localityZonesSeleted);
+                if (returned)
+                    await LoadDrugstores(localityZonesSeleted);
             }
             catch (Exception ex)
             {

@@ -187,7 +187,7 @@ namespace AppMedicamentos.ViewModels
             APIResponse response = await apiService.GetWithParameters<APIResultPatient>(_urls.URL_BASE_PATIENT_USERIDENTITY, _urls.SERVICE_PRE_FIX_PATIENT_USERIDENTITY, _urls.CONTROLLER_VALID_PATIENT, _urls.TYPE_TOKEN_BEARER, tokenPatient, string.Format(_urls.CONTROLLER_VALID_PARAMETERS_PATIENT, IdentificationTypesSelected.Code, Identification));
 
             APIResultPatient result = response.Result as APIResultPatient;
-            if (result.Results.Any(a => !a.Codigo.Equals("100")))
+            if (!response.IsSuccess || result.Results.Any(a => !a.Codigo.Equals("100")))
             {
                 return null;
             }

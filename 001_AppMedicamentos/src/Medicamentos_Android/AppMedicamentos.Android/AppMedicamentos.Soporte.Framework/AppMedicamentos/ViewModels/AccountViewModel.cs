@@ -274,16 +274,22 @@ namespace AppMedicamentos.ViewModels
 
         private async void LoadMessagess()
         {
-            var message = await contentService.GetMessageByName("REQUISITOS_CONTRASEÑA");
-            PasswordNote = message.Content;
-             message = await contentService.GetMessageByName("ACEPTAR_TERMINOS_POLITICAS1");
-             string[] words = message.Content.Split('|');
-            TerminosHabeas1 = words[0];
-            TerminosHabeas2 = words[1];
-            TerminosHabeas3 = words[2];
-            TerminosHabeas4 = words[3];
-            TerminosHabeas5 = words[4];
-
+            try
+            {
+                var message = await contentService.GetMessageByName("REQUISITOS_CONTRASEÑA");
+                PasswordNote = message.Content;
+                 message = await contentService.GetMessageByName("ACEPTAR_TERMINOS_POLITICAS1");
+                 string[] words = message.Content.Split('|');
+                TerminosHabeas1 = words[0];
+                TerminosHabeas2 = words[1];
+                TerminosHabeas3 = words[2];
+                TerminosHabeas4 = words[3];
+                TerminosHabeas5 = words[4];
+            }
+            catch (Exception ex)
+            {
+                await this.Log.TraceLogError("Error en AccountViewModel/LoadMessagess", ex);
+            }
         }
 
         /// <summary>
@@ -682,6 +688,12 @@ namespace AppMedicamentos.ViewModels
                 code = string.Empty;
 
                 string tokenSession = await GetTokenSession(responseToken.Result.ToString());
+                if (string.IsNullOrEmpty(tokenSession))
+                {
+                    code = "101";
+                    return code;
+                }
+
                 result.Users.TokenAuthenticationId = tokenSession;
                 MainViewModel.GetInstance().Login.TokenAuthenticationId = tokenSession;
                 MainViewModel.GetInstance().UserInfo = result.Users;
@@ -783,10 +795,12 @@ namespace AppMedicamentos.ViewModels
 
             APIResultPatient responsePatient = response.Result as APIResultPatient;
 
-            if (responsePatient.Results.Any(a => !a.Codigo.Equals("100")))
+            if (!response.IsSuccess || responsePatient.Results.Any(a => !a.Codigo.Equals("100")))
                 return false;
 
             PatientModel patient = responsePatient.Patients.FirstOrDefault();
+            if (patient == null)
+                return false;
             this.GivenName = patient.Name;
             this.SurnName = patient.Surname;
             this.CellPhone = patient.Phone;

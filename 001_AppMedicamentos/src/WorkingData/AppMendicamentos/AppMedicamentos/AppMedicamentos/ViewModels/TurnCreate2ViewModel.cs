@@ -111,7 +111,7 @@ namespace AppMedicamentos.ViewModels
         private ObservableCollection<OfficeItemTurnViewModel>  CastToOfficeModel(List<OfficesTurnModel> officesList) 
         {
             List<OfficeItemTurnViewModel> data = new List<OfficeItemTurnViewModel>();
-            foreach (OfficesTurnModel office in officesList)
+            foreach (OfficesTurnModel office in officesList.Where(w => w.Service.Any()))
             {
                 OfficeItemTurnViewModel itemView = new OfficeItemTurnViewModel
                 {
@@ -161,6 +161,10 @@ namespace AppMedicamentos.ViewModels
             {
                 APIResultTurnOffices callListResult = response.Result as APIResultTurnOffices;
                 officesList = callListResult.Offices;
+            }
+            else
+            {
+                throw new InvalidOperationException($"Service Failed: {response.Message}");
             }
 
             return officesList;

@@ -33,13 +33,16 @@ namespace AppMedicamentos
                 mainModel.ConfigurationApp = new ViewModels.Configuration.ConfingMainApp();
                 await this.LauncherApp();
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                await MessagesHelper.ShowMessage("Lo solucionaremos en breve, por favor inténtalo más tarde", "¡UPS! Lo sentimos se ha presentado un error", "Aceptar");
+            }
             MessagesHelper.LoadActivityIndicator(false);
         }
 
         private async Task LauncherApp()
         {
-            if (Task.Run(async () => await this.mainModel.ConfigurationApp.GetParameters()).Result)
+            if (await this.mainModel.ConfigurationApp.GetParameters())
             {
 
                 await this.mainModel.ConfigurationApp.LoadData();

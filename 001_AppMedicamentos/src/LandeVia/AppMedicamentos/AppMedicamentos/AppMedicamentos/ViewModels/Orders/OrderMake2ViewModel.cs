@@ -205,6 +205,7 @@ namespace AppMedicamentos.ViewModels
             catch (Exception ex)
             {
                 await Log.TraceLogError("Error OrderMake2ViewModel/ContinuePage Method", ex);
+                await Application.Current.MainPage.DisplayAlert("¡UPS! Lo sentimos se ha presentado un error", "Lo solucionaremos en breve, por favor inténtalo más tarde", "Aceptar");
             }
             finally
             {
