@@ -119,7 +119,7 @@ namespace AppMedicamentos.ViewModels
                     return;
                 }
 
-                APIResponse stateResponse = await apiService.GetWithParameters<APIResultStates>(string.Format("{0}", _urls.UrlBaseLocalization), _urls.ServicePreFixLocation, _urls.ControllerLocationStates, _urls.TYPE_TOKEN_BEARER, TokenResponse.Result.ToString(), string.Format(_urls.ParametersLocationStates, 1));
+                APIResponse stateResponse = await apiService.GetWithParameters<APIResultStates>(string.Format("{0}", _urls.UrlBaseLocalization), _urls.ServicePreFixLocation, _urls.ControllerLocationStates, _urls.TYPE_TOKEN_BEARER, TokenResponse.Result.ToString(), string.Format(_urls.ParametersLocationStates, (int)EnumTypeConsult.Order));
                 if (!stateResponse.IsSuccess)
                 {
                     await Application.Current.MainPage.DisplayAlert("¡UPS! Lo sentimos se ha presentado un error", "Lo solucionaremos en breve, por favor inténtalo más tarde", "Aceptar");
@@ -158,7 +158,7 @@ namespace AppMedicamentos.ViewModels
                     await MainViewModel.GetInstance().NavigationHandler.PopAsync(true);
                     return;
                 }
-                APIResponse cityResponse = await apiService.GetWithParameters<APIResultCities>(string.Format("{0}", _urls.UrlBaseLocalization), _urls.ServicePreFixLocation, _urls.ControllerLocationCitiesStates, _urls.TYPE_TOKEN_BEARER, TokenResponse.Result.ToString(), string.Format(_urls.ParametersLocationCitiesStates, 1, value.Id));
+                APIResponse cityResponse = await apiService.GetWithParameters<APIResultCities>(string.Format("{0}", _urls.UrlBaseLocalization), _urls.ServicePreFixLocation, _urls.ControllerLocationCitiesStates, _urls.TYPE_TOKEN_BEARER, TokenResponse.Result.ToString(), string.Format(_urls.ParametersLocationCitiesStates, (int)EnumTypeConsult.Order, value.Id));
                 if (!cityResponse.IsSuccess)
                 {
                     await Application.Current.MainPage.DisplayAlert("¡UPS! Lo sentimos se ha presentado un error", "Lo solucionaremos en breve, por favor inténtalo más tarde", "Aceptar");
@@ -205,7 +205,7 @@ namespace AppMedicamentos.ViewModels
                     await MainViewModel.GetInstance().NavigationHandler.PopAsync(true);
                     return;
                 }
-                APIResponse epsResponse = await apiService.GetWithParameters<APIResultEps>(string.Format("{0}", _urls.UrlBaseEps), _urls.ServicePreFixEps, _urls.ControllerLocationEpsCity, _urls.TYPE_TOKEN_BEARER, TokenResponse.Result.ToString(), string.Format(_urls.ParametersLocationEpsCity, 1, value.Id));
+                APIResponse epsResponse = await apiService.GetWithParameters<APIResultEps>(string.Format("{0}", _urls.UrlBaseEps), _urls.ServicePreFixEps, _urls.ControllerLocationEpsCity, _urls.TYPE_TOKEN_BEARER, TokenResponse.Result.ToString(), string.Format(_urls.ParametersLocationEpsCity, (int)EnumTypeConsult.Order, value.Id));
 
                 if (!epsResponse.IsSuccess)
                 {

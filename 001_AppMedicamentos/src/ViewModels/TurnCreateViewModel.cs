@@ -2,6 +2,7 @@ using AppMedicamentos.APIModels;
 using AppMedicamentos.Models;
 using AppMedicamentos.Services;
 using AppMedicamentos.Soporte.Framework.Constants;
+using AppMedicamentos.Soporte.Framework.Enumerators;
 using AppMedicamentos.Views;
 using AppMedicamentos.Views.Turns;
 using System;
@@ -201,7 +202,7 @@ namespace AppMedicamentos.ViewModels
             List<Departamento> states = new List<Departamento>();   
 
             APIResponse response = await apiService.GetWithParameters<APIResultStates>(_urls.UrlBaseLocalization, _urls.ServicePreFixLocation, _urls.ControllerLocationStates, _urls.TYPE_TOKEN_BEARER, tokenId,
-                string.Format(_urls.ParametersLocationStates, 2));
+                string.Format(_urls.ParametersLocationStates, (int)EnumTypeConsult.Turn));
 
             if (response.IsSuccess)
             {
@@ -237,7 +238,7 @@ namespace AppMedicamentos.ViewModels
                 if (!string.IsNullOrEmpty(TokenId))
                 {
                     APIResponse response = await apiService.GetWithParameters<APIResultCities>(_urls.UrlBaseLocalization, _urls.ServicePreFixLocation, _urls.ControllerLocationCitiesStates, _urls.TYPE_TOKEN_BEARER, TokenId, 
-                        string.Format(_urls.ParametersLocationCitiesStates, 2, value.Id));
+                        string.Format(_urls.ParametersLocationCitiesStates, (int)EnumTypeConsult.Turn, value.Id));
                     if (response.IsSuccess)
                     {
                         APIResultCities callListResult = response.Result as APIResultCities;
@@ -286,7 +287,7 @@ namespace AppMedicamentos.ViewModels
                 {
 
                     APIResponse response = await apiService.GetWithParameters<APIResultEps>(_urls.UrlBaseEps, _urls.ServicePreFixEps, _urls.ControllerLocationEpsCity, _urls.TYPE_TOKEN_BEARER, TokenId,
-                        string.Format(_urls.ParametersLocationEpsCity, 2, value.Id));
+                        string.Format(_urls.ParametersLocationEpsCity, (int)EnumTypeConsult.Turn, value.Id));
 
                     if (response.IsSuccess)
                     {

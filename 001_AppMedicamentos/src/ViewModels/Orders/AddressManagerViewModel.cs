@@ -153,7 +153,7 @@ namespace AppMedicamentos.ViewModels.Orders
 
                         var tokenResponsLocalization = await apiService.Get_Token(_urls.UrlBaseLocalization, _urls.CONTROLLER_LOGIN_LOCALIZATION, _urls.USER_NAME, _urls.PASSWORD);
 
-                        var responseLocalization = await apiService.GetWithParameters<APIResultStates>(_urls.UrlBaseLocalization, _urls.ServicePreFixLocation, _urls.ControllerLocationStates, _urls.TYPE_TOKEN_BEARER, tokenResponsLocalization, string.Format(_urls.ParametersLocationStates, 1));
+                        var responseLocalization = await apiService.GetWithParameters<APIResultStates>(_urls.UrlBaseLocalization, _urls.ServicePreFixLocation, _urls.ControllerLocationStates, _urls.TYPE_TOKEN_BEARER, tokenResponsLocalization, string.Format(_urls.ParametersLocationStates, (int)EnumTypeConsult.Order));
                         if (!responseLocalization.IsSuccess)
                         {
                             await Application.Current.MainPage.DisplayAlert("¡UPS! Lo sentimos se ha presentado un error", "Lo solucionaremos en breve, por favor inténtalo más tarde", "Aceptar");
@@ -387,7 +387,7 @@ namespace AppMedicamentos.ViewModels.Orders
                     return;
                 }
 
-                var cityResponseLocalization = await apiService.GetWithParameters<APIResultCities>(_urls.UrlBaseLocalization, _urls.ServicePreFixLocation, _urls.ControllerLocationCitiesStates, _urls.TYPE_TOKEN_BEARER, tokenResponsLocalization.Result.ToString(), string.Format(_urls.ParametersLocationCitiesStates, 1, value.Id));
+                var cityResponseLocalization = await apiService.GetWithParameters<APIResultCities>(_urls.UrlBaseLocalization, _urls.ServicePreFixLocation, _urls.ControllerLocationCitiesStates, _urls.TYPE_TOKEN_BEARER, tokenResponsLocalization.Result.ToString(), string.Format(_urls.ParametersLocationCitiesStates, (int)EnumTypeConsult.Order, value.Id));
 
                 if (!cityResponseLocalization.IsSuccess)
                 {
