@@ -18,7 +18,7 @@ namespace AppMedicamentos.Controls
             BindableProperty.Create("DurationRotation", typeof(uint), typeof(ExpandButton), 250u);
 
         /// <summary>
-        /// Sentido del giro: TwistOnly* gira y al volver a tocarla regresa; Rotative* (y Right) sigue girando.
+        /// Sentido del giro: TwistOnly* gira y al volver a tocarla regresa; Rotative* sigue girando.
         /// </summary>
         public EnumRotate RotateAnimation
         {

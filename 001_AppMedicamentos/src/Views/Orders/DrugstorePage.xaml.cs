@@ -76,7 +76,7 @@ namespace AppMedicamentos.Views.Orders
                 gridContent.Children.Add(lblNameDrugstore, 0, 0);
 
                 ExpandButton btnExpand = new ExpandButton();
-                btnExpand.RotateAnimation = EnumRotate.Right;
+                btnExpand.RotateAnimation = EnumRotate.RotativeToRight;
                 btnExpand.DurationRotation = 250; //Velocidad de rotación
 
                 BoxView boxLine = new BoxView {
