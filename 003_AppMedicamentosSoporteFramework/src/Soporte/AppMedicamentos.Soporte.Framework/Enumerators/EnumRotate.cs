@@ -9,8 +9,6 @@ namespace AppMedicamentos.Soporte.Framework.Enumerators
         RotativeToRight=2,
 
         RotativeToLeft=3,
-
-        Right=4,
     }
 
 }
