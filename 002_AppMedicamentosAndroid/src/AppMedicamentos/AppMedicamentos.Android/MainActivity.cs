@@ -23,7 +23,7 @@ namespace AppMedicamentos.Droid
         private void initFontScale()
         {
             Configuration configuration = Resources.Configuration;
-            configuration.FontScale = ((float)1);//0.85 small size, 1 normal size, 1,15 big etc
+            configuration.FontScale = 1f;//0.85 small size, 1 normal size, 1,15 big etc
             DisplayMetrics metrics = new DisplayMetrics();
             WindowManager.DefaultDisplay.GetMetrics(metrics);
             metrics.ScaledDensity = configuration.FontScale * metrics.Density;
