@@ -73,8 +73,7 @@ namespace AppMedicamentos.Controls
             txtEditor.BindingContext = this;
 
             frmContent.BackgroundColor = Color.White;
-            var _colorOriginal = colorOriginal;
-            frmContent.BorderColor = _colorOriginal;
+            frmContent.BorderColor = colorOriginal;
 
             txtEditor.Focused += (async (s, a) =>
             {

@@ -153,8 +153,7 @@ namespace AppMedicamentos.Controls
         }
         private void ckcCheckBox_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
-            string numberFormul = this.NumerFormula;
-            mainViewModel.ElectronicFormula.UpdateListSelected(numberFormul);
+            mainViewModel.ElectronicFormula.UpdateListSelected(this.NumerFormula);
         }
         public ExpandButton GetExpandButton()
         {

@@ -36,8 +36,8 @@ namespace AppMedicamentos.Helpers
             toastConfig.SetDuration(3000);
 
             string ColorPrimaryDark = Xamarin.Forms.Application.Current.Resources["BlueDark"].ToString();
-            toastConfig.SetBackgroundColor((System.Drawing.Color)Xamarin.Forms.Color.FromHex(ColorPrimaryDark));
-            toastConfig.SetMessageTextColor((System.Drawing.Color)Xamarin.Forms.Color.White);
+            toastConfig.SetBackgroundColor(Xamarin.Forms.Color.FromHex(ColorPrimaryDark));
+            toastConfig.SetMessageTextColor(Xamarin.Forms.Color.White);
 
             toastConfig.SetPosition(ToastPosition.Bottom);
 

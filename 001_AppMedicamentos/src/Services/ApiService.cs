@@ -222,8 +222,7 @@ namespace AppMedicamentos.Services
                     return default(T);
                 }
 
-                var userResult = JsonConvert.DeserializeObject<T>(resultAnswer);
-                return userResult;
+                return JsonConvert.DeserializeObject<T>(resultAnswer);
 
             }
             catch (Exception)

@@ -130,8 +130,7 @@ namespace AppMedicamentos.ViewModels
                 };
                 data.Add(itemView);
             }
-            ObservableCollection<OfficeItemTurnViewModel> result = new ObservableCollection<OfficeItemTurnViewModel>(data);
-            return result;
+            return new ObservableCollection<OfficeItemTurnViewModel>(data);
         } // End CastToOfficeModel
 
         private async Task<List<OfficesTurnModel>> GetOffices(string tokenId)

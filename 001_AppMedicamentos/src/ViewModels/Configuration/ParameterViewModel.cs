@@ -55,8 +55,6 @@ namespace AppMedicamentos.ViewModels.Configuration
 
         public async Task<string> GetValueByKeyFromApi(EnumKeyConfigApp key)
         {
-            var valor = string.Empty;
-
             var tokenAuthentication = await apiService.Get_Token(_urls.URL_BASE_PARAMETER,
                 _urls.CONTROLLER_LOGIN_ORDER,
                 _urls.USER_NAME,

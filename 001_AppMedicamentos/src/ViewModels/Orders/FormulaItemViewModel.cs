@@ -19,8 +19,7 @@ namespace AppMedicamentos.ViewModels.Orders
             MessagesHelper.LoadActivityIndicator(true);
 
             var formulaSelected = (FormulaItemViewModel)obj;
-            var electronics = formulaSelected.Tratamiento;
-            MainViewModel.GetInstance().FormulaDetail = new FormulaDetailViewModel(electronics, formulaSelected.Number);
+            MainViewModel.GetInstance().FormulaDetail = new FormulaDetailViewModel(formulaSelected.Tratamiento, formulaSelected.Number);
             await MainViewModel.GetInstance().NavigationHandler.PushAsync(new FormulaDetailPage());
 
             MessagesHelper.LoadActivityIndicator(false);

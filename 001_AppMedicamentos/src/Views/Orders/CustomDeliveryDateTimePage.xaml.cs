@@ -52,10 +52,8 @@ namespace AppMedicamentos.Views.Orders
                 var dates = mainViewModel.CustomDeliveryDateTime.SchedulerList;
                 if (dates != null && dates.Count > 0)
                 {
-                    var result = await MessagesHelper.ShowActionSheet(
+                    var value = await MessagesHelper.ShowActionSheet(
                         (dates.Select(s => s.DateZoneFormated)).ToArray());
-
-                    var value = result;
 
                     if (value.Equals("Cancelar"))
                     {

@@ -80,9 +80,7 @@ namespace AppMedicamentos.Views.Orders
                     HeightRequest = 74
                 };
 
-                Label lblContent = new Label();
-
-                lblContent = new Label { Text = item.DateZoneFormated, VerticalTextAlignment = TextAlignment.Center, HorizontalTextAlignment = TextAlignment.Start };
+                Label lblContent = new Label { Text = item.DateZoneFormated, VerticalTextAlignment = TextAlignment.Center, HorizontalTextAlignment = TextAlignment.Start };
                 lblContent.TextColor = Color.White;
                 lblContent.FontAttributes = FontAttributes.Bold;
                 lblContent.FontSize = 16;
