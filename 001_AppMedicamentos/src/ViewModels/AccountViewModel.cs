@@ -546,8 +546,8 @@ namespace AppMedicamentos.ViewModels
                         MainViewModel.GetInstance().ConfigurationApp.SaveConfigFile();
 
                         /* Eliminar la cache */
-                        var myId = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                        string fileName = Path.Combine(myId, "cacheGeneralMedicamentos.med");
+                        var localDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+                        string fileName = Path.Combine(localDataFolder, "cacheGeneralMedicamentos.med");
                         if (System.IO.File.Exists(fileName))
                         {
                             System.IO.File.Delete(fileName);
@@ -778,7 +778,7 @@ namespace AppMedicamentos.ViewModels
         /// </summary>
         private async Task<bool> ValidExistPatient()
         {
-            string user_patient = await apiService.Get_Token(
+            string tokenPatient = await apiService.Get_Token(
                         this._urls.URL_BASE_PATIENT_USERIDENTITY,
                         this._urls.CONTROLLER_PATIENT_LOGIN_USERIDENTITY,
                         this._urls.USER_NAME,
@@ -789,7 +789,7 @@ namespace AppMedicamentos.ViewModels
                         _urls.SERVICE_PRE_FIX_PATIENT_USERIDENTITY,
                         _urls.CONTROLLER_VALID_PATIENT,
                         _urls.TYPE_TOKEN_BEARER,
-                        user_patient,
+                        tokenPatient,
                         string.Format(_urls.CONTROLLER_VALID_PARAMETERS_PATIENT,
                         this.IdentificationTypesSelected.Code, this.Identification));
 

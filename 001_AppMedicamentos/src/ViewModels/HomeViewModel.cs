@@ -158,7 +158,7 @@ namespace AppMedicamentos.ViewModels
         /// <summary>
         /// Opens the turn page.
         /// </summary>
-        private async void OpenAdminProfilePage()
+        private async void OpenTurnPage()
         {
             mainViewModel.Turn = new TurnViewModel();
             await OpenPage(new TurnPage());

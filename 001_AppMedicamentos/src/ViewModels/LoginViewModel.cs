@@ -88,16 +88,16 @@ namespace AppMedicamentos.ViewModels
             }
         }
 
-        public ICommand MyComman
+        public ICommand RequiredFieldsAlertCommand
         {
             get
             {
-                return new Command<object>(My);
+                return new Command<object>(RequiredFieldsAlert);
 
             }
         }
 
-        private async void My(object obj)
+        private async void RequiredFieldsAlert(object obj)
         {
             await Application.Current.MainPage.DisplayAlert("Alerta", "Por favor ingrese todos los campos obligatorios", "Aceptar");
         }
@@ -114,9 +114,9 @@ namespace AppMedicamentos.ViewModels
         async void AccountForgot(object obj)
         {
             MainViewModel.GetInstance().Parameters = new Configuration.ParameterViewModel();
-            String _hrefCita = await MainViewModel.GetInstance().Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.APP_MEDICAMENTOS_OLVIDO_CONTRASENA);
+            String hrefForgotPassword = await MainViewModel.GetInstance().Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.APP_MEDICAMENTOS_OLVIDO_CONTRASENA);
 
-            Device.OpenUri(new Uri(_hrefCita));
+            Device.OpenUri(new Uri(hrefForgotPassword));
         }
 
         async void AccountCreate(object obj)

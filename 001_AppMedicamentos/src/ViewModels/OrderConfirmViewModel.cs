@@ -186,12 +186,12 @@ namespace AppMedicamentos.ViewModels
             var apiResponse = await apiService.GetToken(_urls.URL_BASE_ORDER, _urls.CONTROLLER_LOGIN_ORDER, _urls.USER_NAME, _urls.PASSWORD);
             if (!apiResponse.IsSuccess)
             {
-                LogOrderCreateModel logOrderCreateModelModel = new LogOrderCreateModel
+                LogOrderCreateModel logOrderCreateModel = new LogOrderCreateModel
                 {
                     Url = _urls.URL_BASE_ORDER + _urls.CONTROLLER_LOGIN_ORDER,
                     Messages = apiResponse.Message
                 };
-                await Log.TraceLogOrderCreate(logOrderCreateModelModel);
+                await Log.TraceLogOrderCreate(logOrderCreateModel);
                 await Application.Current.MainPage.DisplayAlert("¡UPS! Lo sentimos se ha presentado un error", "Lo solucionaremos en breve, por favor inténtalo más tarde", "Aceptar");
                 return id;
             }
@@ -215,13 +215,13 @@ namespace AppMedicamentos.ViewModels
             var response = await apiService.Post<Resultado>(urlGetResource, apiResponse.Result.ToString(),newOrder);
             if (!response.IsSuccess)
             {
-                LogOrderCreateModel logOrderCreateModelModel = new LogOrderCreateModel
+                LogOrderCreateModel logOrderCreateModel = new LogOrderCreateModel
                 {
                     Url = response.UrlService,
                     Messages = response.Message,
                     ElectronicFormula = newOrder
                 };
-                await Log.TraceLogOrderCreate(logOrderCreateModelModel);
+                await Log.TraceLogOrderCreate(logOrderCreateModel);
                 await Application.Current.MainPage.DisplayAlert("¡UPS! Lo sentimos se ha presentado un error", "Lo solucionaremos en breve, por favor inténtalo más tarde", "Aceptar");
                 return id;
             }
@@ -330,13 +330,13 @@ namespace AppMedicamentos.ViewModels
             var apiResponse = await apiService.GetToken(_urls.URL_BASE_ORDER, _urls.CONTROLLER_LOGIN_ORDER, _urls.USER_NAME, _urls.PASSWORD);
             if (!apiResponse.IsSuccess)
             {
-                LogOrderCreateModel logOrderCreateModelModel = new LogOrderCreateModel
+                LogOrderCreateModel logOrderCreateModel = new LogOrderCreateModel
                 {
                     Url = _urls.URL_BASE_ORDER + _urls.CONTROLLER_LOGIN_ORDER,
                     Parameters = parameters,
                     Messages = apiResponse.Message
                 };
-                await Log.TraceLogOrderCreate(logOrderCreateModelModel);
+                await Log.TraceLogOrderCreate(logOrderCreateModel);
                 await Application.Current.MainPage.DisplayAlert("¡UPS! Lo sentimos se ha presentado un error", "Lo solucionaremos en breve, por favor inténtalo más tarde", "Aceptar");
                 return id;
             }
@@ -352,14 +352,14 @@ namespace AppMedicamentos.ViewModels
                     ImagePath = p.ImagePath,
                     FileArray = p.FileArray,
                 }).ToList();
-                LogOrderCreateModel logOrderCreateModelModel = new LogOrderCreateModel
+                LogOrderCreateModel logOrderCreateModel = new LogOrderCreateModel
                 {
                     Url = apiResponseOrderCreate.UrlService,
                     Parameters = parameters,
                     Messages = apiResponseOrderCreate.Message,
                     FilesTotal = ListFilesArray.Count
                 };
-                await Log.TraceLogOrderCreate(logOrderCreateModelModel);
+                await Log.TraceLogOrderCreate(logOrderCreateModel);
                 await Application.Current.MainPage.DisplayAlert("¡UPS! Lo sentimos se ha presentado un error", "Lo solucionaremos en breve, por favor inténtalo más tarde", "Aceptar");
                 return id;
             }

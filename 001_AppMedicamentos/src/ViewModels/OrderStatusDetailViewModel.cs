@@ -406,7 +406,7 @@ namespace AppMedicamentos.ViewModels
                     }
                     else
                     {
-                        ChangeOrderStatusModel cs = new ChangeOrderStatusModel()
+                        ChangeOrderStatusModel changeOrderStatus = new ChangeOrderStatusModel()
                         {
                             Action = "cancelar",
                             Code = this.OrderId,
@@ -419,7 +419,7 @@ namespace AppMedicamentos.ViewModels
                             _urls.CONTROLLER_ORDERCHANGESTATUS,
                             _urls.TYPE_TOKEN_BEARER,
                             response.Result.ToString(),
-                            cs
+                            changeOrderStatus
                         );
 
                         if (!responseCancel.IsSuccess)

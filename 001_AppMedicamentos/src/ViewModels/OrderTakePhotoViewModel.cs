@@ -64,21 +64,21 @@ namespace AppMedicamentos.ViewModels
         #region Methods
         private async Task AttachFromFile()
         {
-            string[] vs = new string[1];
+            string[] allowedTypes = new string[1];
             FileData fileData = new FileData();
             switch (Device.RuntimePlatform)
             {
                 case Device.iOS:
-                    vs = ConfigValues.ARRARY_ALLOW_TPYE_FILE_IOS;
+                    allowedTypes = ConfigValues.ARRARY_ALLOW_TPYE_FILE_IOS;
                     break;
                 case Device.Android:
-                    vs = ConfigValues.ARRARY_ALLOW_TPYE_FILE_ANDROID;
+                    allowedTypes = ConfigValues.ARRARY_ALLOW_TPYE_FILE_ANDROID;
                     break;
                 default:
                     break;
             }
             MessagesHelper.LoadActivityIndicator(false);
-            fileData = await CrossFilePicker.Current.PickFile(vs);
+            fileData = await CrossFilePicker.Current.PickFile(allowedTypes);
             MessagesHelper.LoadActivityIndicator(true);
             if (fileData != null)
             {

@@ -40,19 +40,19 @@ namespace AppMedicamentos.ViewModels
         #endregion
 
         #region Constructors
-        public PatientViewModel(Models.PatientModel users, string _tokenAuthenticationId,bool _isToUpdate)
+        public PatientViewModel(Models.PatientModel patient, string _tokenAuthenticationId,bool _isToUpdate)
         {
             isToUpdate = _isToUpdate;
             contentService = new AppMedicamentos.Services.ApiContentManagerService();
             apiService = new ApiService();
             _urls = new AppMedicamentos.Soporte.Framework.Constants.UrlMedicamentos();
-            this.IdentificationType = ValuesList.GetIdentificationTypes().FirstOrDefault(f => f.Code.Equals(users.TypeIdentification)).Description;
-            this.identificationTypeCode = users.TypeIdentification;
-            this.Identification = users.Identification;
-            this.GivenName = users.Name;
-            this.SurnName = users.Surname;
-            this.CellPhone = users.Phone;
-            this.Email = users.Email;
+            this.IdentificationType = ValuesList.GetIdentificationTypes().FirstOrDefault(f => f.Code.Equals(patient.TypeIdentification)).Description;
+            this.identificationTypeCode = patient.TypeIdentification;
+            this.Identification = patient.Identification;
+            this.GivenName = patient.Name;
+            this.SurnName = patient.Surname;
+            this.CellPhone = patient.Phone;
+            this.Email = patient.Email;
             this.tokenAuthenticationId = _tokenAuthenticationId;
         }
         #endregion
@@ -68,10 +68,10 @@ namespace AppMedicamentos.ViewModels
             try
             {
                 cellPhone = string.IsNullOrEmpty(cellPhone) ? cellPhone : cellPhone.Replace("-",string.Empty);
-                var isValidData = ValidFields();
-                if (!string.IsNullOrEmpty(isValidData))
+                var validFieldsResult = ValidFields();
+                if (!string.IsNullOrEmpty(validFieldsResult))
                 {
-                    await Application.Current.MainPage.DisplayAlert("Alerta", isValidData, "Aceptar");
+                    await Application.Current.MainPage.DisplayAlert("Alerta", validFieldsResult, "Aceptar");
                     MessagesHelper.LoadActivityIndicator(false);
                     return;
                 }

@@ -233,11 +233,11 @@ namespace AppMedicamentos.ViewModels
             try
             {
                 List<Ciudades> citiesAux = new List<Ciudades>();
-                string  TokenId = await apiService.Get_Token(_urls.UrlBaseLocalization, _urls.CONTROLLER_LOGIN_LOCALIZATION, _urls.USER_NAME, _urls.PASSWORD);
+                string  tokenId = await apiService.Get_Token(_urls.UrlBaseLocalization, _urls.CONTROLLER_LOGIN_LOCALIZATION, _urls.USER_NAME, _urls.PASSWORD);
 
-                if (!string.IsNullOrEmpty(TokenId))
+                if (!string.IsNullOrEmpty(tokenId))
                 {
-                    APIResponse response = await apiService.GetWithParameters<APIResultCities>(_urls.UrlBaseLocalization, _urls.ServicePreFixLocation, _urls.ControllerLocationCitiesStates, _urls.TYPE_TOKEN_BEARER, TokenId, 
+                    APIResponse response = await apiService.GetWithParameters<APIResultCities>(_urls.UrlBaseLocalization, _urls.ServicePreFixLocation, _urls.ControllerLocationCitiesStates, _urls.TYPE_TOKEN_BEARER, tokenId, 
                         string.Format(_urls.ParametersLocationCitiesStates, (int)EnumTypeConsult.Turn, value.Id));
                     if (response.IsSuccess)
                     {
@@ -281,12 +281,12 @@ namespace AppMedicamentos.ViewModels
             {
                 List<Eps> epsAuxList = new List<Eps>();
 
-                string TokenId = await apiService.Get_Token(_urls.UrlBaseEps, _urls.CONTROLLER_LOGIN_EPS, _urls.USER_NAME, _urls.PASSWORD);
+                string tokenId = await apiService.Get_Token(_urls.UrlBaseEps, _urls.CONTROLLER_LOGIN_EPS, _urls.USER_NAME, _urls.PASSWORD);
 
-                if (!string.IsNullOrEmpty(TokenId))
+                if (!string.IsNullOrEmpty(tokenId))
                 {
 
-                    APIResponse response = await apiService.GetWithParameters<APIResultEps>(_urls.UrlBaseEps, _urls.ServicePreFixEps, _urls.ControllerLocationEpsCity, _urls.TYPE_TOKEN_BEARER, TokenId,
+                    APIResponse response = await apiService.GetWithParameters<APIResultEps>(_urls.UrlBaseEps, _urls.ServicePreFixEps, _urls.ControllerLocationEpsCity, _urls.TYPE_TOKEN_BEARER, tokenId,
                         string.Format(_urls.ParametersLocationEpsCity, (int)EnumTypeConsult.Turn, value.Id));
 
                     if (response.IsSuccess)

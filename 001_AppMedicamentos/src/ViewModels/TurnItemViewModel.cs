@@ -57,7 +57,7 @@ namespace AppMedicamentos.ViewModels
 
                 try
                 {
-                    int varTurnId = data != null ? System.Convert.ToInt32(data) : 0;
+                    int turnId = data != null ? System.Convert.ToInt32(data) : 0;
                     //Proceso para consumir el Web API y obtener el token de acceso
                     string tokenId = await apiService.Get_Token(_urls.URL_BASE_TURN, _urls.LOGIN_TURN,
                                                                 _urls.USER_NAME, _urls.PASSWORD);
@@ -71,7 +71,7 @@ namespace AppMedicamentos.ViewModels
                     }
                     else
                     {
-                        bool returned = await CancelTurnById(tokenId, varTurnId);
+                        bool returned = await CancelTurnById(tokenId, turnId);
 
                         if (returned)
                         {

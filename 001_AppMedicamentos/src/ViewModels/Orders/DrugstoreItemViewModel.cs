@@ -122,8 +122,8 @@ namespace AppMedicamentos.ViewModels.Orders
             var addressId = string.Empty;
 
             var token = await apiService.Get_Token(_urls.URL_BASE_SCHEDULER, _urls.CONTROLLER_LOGIN_SCHEDULER, _urls.USER_NAME, _urls.PASSWORD);
-            var empresaDId = string.IsNullOrEmpty(drugstore.Id) ? string.Empty : drugstore.Id;
-            var response = await apiService.GetWithParameters<APIResultAddress>(_urls.URL_BASE_ADDRESSHISTORY, _urls.SERVICE_PRE_FIX_ADDRESSHISTORY, _urls.CONTROLLER_ADDRESSHISTORY, _urls.TYPE_TOKEN_BEARER, token, string.Format(_urls.PARAMETERS_ADDRESSHISTORY, identificacionType, identification, empresaDId, "0"));
+            var pharmacyId = string.IsNullOrEmpty(drugstore.Id) ? string.Empty : drugstore.Id;
+            var response = await apiService.GetWithParameters<APIResultAddress>(_urls.URL_BASE_ADDRESSHISTORY, _urls.SERVICE_PRE_FIX_ADDRESSHISTORY, _urls.CONTROLLER_ADDRESSHISTORY, _urls.TYPE_TOKEN_BEARER, token, string.Format(_urls.PARAMETERS_ADDRESSHISTORY, identificacionType, identification, pharmacyId, "0"));
 
 
             if (!response.IsSuccess)
@@ -142,7 +142,7 @@ namespace AppMedicamentos.ViewModels.Orders
 
         private async Task<string> CreateAddress(DrugstoreItemViewModel drugstore)
         {
-            var returnModel = string.Empty;
+            var addressId = string.Empty;
 
             var FullAddress = new AddressModel
             {
@@ -160,18 +160,18 @@ namespace AppMedicamentos.ViewModels.Orders
             var responseToken = await apiService.GetToken(_urls.URL_BASE_ADDRESSCREATE, _urls.CONTROLLER_LOGIN_ORDER, _urls.USER_NAME, _urls.PASSWORD);
             if (!responseToken.IsSuccess)
             {
-                return returnModel;
+                return addressId;
             }
             var response = await apiService.Post(_urls.URL_BASE_ADDRESSCREATE, _urls.SERVICE_PRE_FIX_ADDRESSCREATE, _urls.CONTROLLER_ADDRESSCREATE, _urls.TYPE_TOKEN_BEARER, responseToken.Result.ToString(), FullAddress);
 
             if (!response.IsSuccess)
             {
-                return returnModel;
+                return addressId;
             }
 
             var item = response.Result as AddressModel;
-            returnModel = item.IdAddress;
-            return returnModel;
+            addressId = item.IdAddress;
+            return addressId;
         }
     }
 }

@@ -137,8 +137,8 @@ namespace AppMedicamentos.ViewModels.Orders
         {
             bool returned = true;
 
-            var createToken = await this.apiService.Get_Token(_urls.UrlBaseLocalization, _urls.CONTROLLER_LOGIN_LOCALIZATION, _urls.USER_NAME, _urls.PASSWORD);
-            var response = await this.apiService.GetWithParameters<APIResultLocalityZone>(_urls.UrlBaseLocalization, _urls.ServicePreFixLocation, _urls.CONTROLLER_LOCATION_ZONES, _urls.TYPE_TOKEN_BEARER, createToken, string.Format(_urls.PARAMETERS_LOCATION_ZONES, cityId));
+            var token = await this.apiService.Get_Token(_urls.UrlBaseLocalization, _urls.CONTROLLER_LOGIN_LOCALIZATION, _urls.USER_NAME, _urls.PASSWORD);
+            var response = await this.apiService.GetWithParameters<APIResultLocalityZone>(_urls.UrlBaseLocalization, _urls.ServicePreFixLocation, _urls.CONTROLLER_LOCATION_ZONES, _urls.TYPE_TOKEN_BEARER, token, string.Format(_urls.PARAMETERS_LOCATION_ZONES, cityId));
             
             
             if (!response.IsSuccess)
@@ -196,13 +196,13 @@ namespace AppMedicamentos.ViewModels.Orders
                         await Application.Current.MainPage.DisplayAlert("Alerta", "Es recomendable que permita acceder al GPS, adicionalmente tenerlo activo y vuelva a realizar la solcitud", "Aceptar");
                     }
 
-                    var createToken = await this.apiService.Get_Token(_urls.URL_BASE_PHARMACEUTICAL, _urls.CONTROLLER_LOGIN_PHARMACEUTICAL, _urls.USER_NAME, _urls.PASSWORD);
+                    var token = await this.apiService.Get_Token(_urls.URL_BASE_PHARMACEUTICAL, _urls.CONTROLLER_LOGIN_PHARMACEUTICAL, _urls.USER_NAME, _urls.PASSWORD);
 
                     string pluginId = string.Empty;
 
                     var response = await this.apiService.
                         GetWithParameters<APIResultDrugstore>(
-                        _urls.URL_BASE_PHARMACEUTICAL, _urls.SERVICE_PRE_FIX_PHARMACEUTICAL, string.Empty, _urls.TYPE_TOKEN_BEARER, createToken,
+                        _urls.URL_BASE_PHARMACEUTICAL, _urls.SERVICE_PRE_FIX_PHARMACEUTICAL, string.Empty, _urls.TYPE_TOKEN_BEARER, token,
                         string.Format(_urls.PARAMETERS_PHARMACEUTICAL, idZone, longitude, latitude, pluginId));
 
                     var drugstoresFinded = response.Result as APIResultDrugstore;

@@ -73,16 +73,16 @@ namespace AppMedicamentos.ViewModels.Orders
 
         public void UpdateListSelected(string selectedId)
         {
-            var electronics = ElectronicFormulas.FirstOrDefault(d => d.Number.Equals(selectedId));
-            if (electronics != null)
+            var formula = ElectronicFormulas.FirstOrDefault(d => d.Number.Equals(selectedId));
+            if (formula != null)
             {
-                if (ElectronicFormulasSelecteds.Exists(es => es.Equals(electronics)))
+                if (ElectronicFormulasSelecteds.Exists(es => es.Equals(formula)))
                 {
-                    ElectronicFormulasSelecteds.Remove(electronics);
+                    ElectronicFormulasSelecteds.Remove(formula);
                 }
                 else
                 {
-                    ElectronicFormulasSelecteds.Add(electronics);
+                    ElectronicFormulasSelecteds.Add(formula);
                 }
             }
         }

@@ -44,9 +44,9 @@ namespace AppMedicamentos.ViewModels.Orders
 
         async void TapItemOrder(object groupName)
         {
-            var view_modelData = MainViewModel.GetInstance().OrderStatus.OrderGroupViewModels.FirstOrDefault(f => f.Group.Equals(groupName));
+            var group = MainViewModel.GetInstance().OrderStatus.OrderGroupViewModels.FirstOrDefault(f => f.Group.Equals(groupName));
 
-            if (view_modelData!=null && view_modelData.TotalOrders>0)
+            if (group!=null && group.TotalOrders>0)
             {
                 MainViewModel.GetInstance().OrderStatusList = new OrderStatusListViewModel(groupName.ToString());
                 await MainViewModel.GetInstance().NavigationHandler.PushAsync(new OrderStatusListPage());

@@ -86,8 +86,8 @@ namespace AppMedicamentos.ViewModels.Security
             bool result = true;
             try
             {
-                var _post = await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.JwtKeyHomologation);
-                var _token = await apiService.GetToken(_post);
+                var url = await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.JwtKeyHomologation);
+                var _token = await apiService.GetToken(url);
                 var response = await apiService.GetWithParameters<APIResultPatient>(_urls.URL_BASE_PATIENT_USERIDENTITY, _urls.SERVICE_PRE_FIX_PATIENT_USERIDENTITY, _urls.CONTROLLER_VALID_PATIENT, _urls.TYPE_TOKEN_BEARER, _token,
                     string.Format(_urls.CONTROLLER_VALID_PARAMETERS_PATIENT, mainViewModel.UserInfo.IdentificationType,
                     mainViewModel.UserInfo.Identification));
@@ -125,12 +125,12 @@ namespace AppMedicamentos.ViewModels.Security
                 SmsNotification = ActiveTextMessage ? "1" : "0"
                 };
 
-                var _post = await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.JwtKeyHomologation);
-                var _token = await apiService.GetToken(_post);
+                var url = await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.JwtKeyHomologation);
+                var _token = await apiService.GetToken(url);
 
-                _post = await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.UrlEditNotificationsHomologation);
+                url = await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.UrlEditNotificationsHomologation);
 
-                APIResponse response = await apiService.Put<NotificationsManageModel, APIResultRoot>(_post, _token, _model);
+                APIResponse response = await apiService.Put<NotificationsManageModel, APIResultRoot>(url, _token, _model);
 
                 if (!response.IsSuccess)
                 {

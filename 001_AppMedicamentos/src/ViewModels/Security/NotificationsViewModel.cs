@@ -77,13 +77,13 @@ namespace AppMedicamentos.ViewModels.Security
             MessagesHelper.LoadActivityIndicator(true);
             try
             {
-                var _post = await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.UrlNotificationHomologation);
-                var _token = await apiService.GetToken(_post);
+                var url = await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.UrlNotificationHomologation);
+                var _token = await apiService.GetToken(url);
 
-                _post = await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.UrlListNotificationHomologation);
-                _post = string.Format(_post, mainViewModel.UserInfo.IdentificationType, mainViewModel.UserInfo.Identification);
+                url = await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.UrlListNotificationHomologation);
+                url = string.Format(url, mainViewModel.UserInfo.IdentificationType, mainViewModel.UserInfo.Identification);
 
-                var response = await apiService.GetWithParameters<APIResultNotification>(_post, _token);
+                var response = await apiService.GetWithParameters<APIResultNotification>(url, _token);
 
                 var _apiResult = (APIResultNotification)response.Result;
 

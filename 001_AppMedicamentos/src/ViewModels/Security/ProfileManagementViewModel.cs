@@ -144,9 +144,9 @@ namespace AppMedicamentos.ViewModels.Security
                 PhoneNumber = userprofile.Cellphone;
 
                 var token = await apiService.Get_Token(_urls.URL_BASE_ADDRESSHISTORY, _urls.CONTROLLER_LOGIN_SCHEDULER, _urls.USER_NAME, _urls.PASSWORD);
-                var result1 = await apiService.GetWithParameters<APIModels.APIResultAddress>(_urls.URL_BASE_ADDRESSHISTORY, _urls.SERVICE_PRE_FIX_ADDRESSHISTORY, _urls.CONTROLLER_ADDRESSHISTORY, _urls.TYPE_TOKEN_BEARER, token, string.Format(_urls.PARAMETERS_ADDRESSHISTORY, userprofile.IdentificationType, userprofile.Identification, string.Empty, "1"));
+                var response = await apiService.GetWithParameters<APIModels.APIResultAddress>(_urls.URL_BASE_ADDRESSHISTORY, _urls.SERVICE_PRE_FIX_ADDRESSHISTORY, _urls.CONTROLLER_ADDRESSHISTORY, _urls.TYPE_TOKEN_BEARER, token, string.Format(_urls.PARAMETERS_ADDRESSHISTORY, userprofile.IdentificationType, userprofile.Identification, string.Empty, "1"));
 
-                if (!result1.IsSuccess)
+                if (!response.IsSuccess)
                 {
                     result = false;
                     await MessagesHelper.ShowMessage("Lo solucionaremos en breve, por favor inténtalo más tarde", "¡UPS! Lo sentimos se ha presentado un error", "Aceptar");
@@ -154,7 +154,7 @@ namespace AppMedicamentos.ViewModels.Security
                 }
                 else
                 {
-                    var apiResultAddress = result1.Result as APIModels.APIResultAddress;
+                    var apiResultAddress = response.Result as APIModels.APIResultAddress;
 
                     if (apiResultAddress.Address != null && apiResultAddress.Address.Any())
                         AddressList = new ObservableCollection<AddressItemViewModel>(apiResultAddress.Address);

@@ -140,8 +140,8 @@ namespace AppMedicamentos.ViewModels.Turns
             }
             catch (Exception e)
             {
-                MessageCMSModel al = await contentService.GetMessageByName("PARAMETERS_EMPTY");
-                await MessagesHelper.ShowMessage(al.Content, "¡UPS! Lo sentimos se ha presentado un error", "Aceptar");
+                MessageCMSModel messageCMS = await contentService.GetMessageByName("PARAMETERS_EMPTY");
+                await MessagesHelper.ShowMessage(messageCMS.Content, "¡UPS! Lo sentimos se ha presentado un error", "Aceptar");
                 MainViewModel.GetInstance().Home = new HomeViewModel();
                 Application.Current.MainPage = new NavigationPage(new Views.HomePage());
             }
