@@ -32,11 +32,11 @@ namespace AppMedicamentos.Controls
                 CommandParameter = ParametersCommand
             });
 
-            TapGestureRecognizer tapGestureRecognizerBtnEye = new TapGestureRecognizer();
-            tapGestureRecognizerBtnEye.NumberOfTapsRequired = 1;
-            tapGestureRecognizerBtnEye.CommandParameter = this;
-            tapGestureRecognizerBtnEye.Tapped += FrameOn_Clicked;
-            mainContainer.GestureRecognizers.Add(tapGestureRecognizerBtnEye);
+            TapGestureRecognizer tapGestureRecognizerContainer = new TapGestureRecognizer();
+            tapGestureRecognizerContainer.NumberOfTapsRequired = 1;
+            tapGestureRecognizerContainer.CommandParameter = this;
+            tapGestureRecognizerContainer.Tapped += FrameOn_Clicked;
+            mainContainer.GestureRecognizers.Add(tapGestureRecognizerContainer);
         }
 
         #endregion

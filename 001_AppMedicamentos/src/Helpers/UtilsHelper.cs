@@ -31,8 +31,8 @@ namespace AppMedicamentos.Helpers
                     if (displayAlert == null)
                         return false;
 
-                    bool hasPermission = await displayAlert;
-                    if (hasPermission)
+                    bool openSettings = await displayAlert;
+                    if (openSettings)
                         CrossPermissions.Current.OpenAppSettings();
 
                     return false;
@@ -58,8 +58,8 @@ namespace AppMedicamentos.Helpers
                     if (displayAlert == null)
                         return false;
 
-                    bool hasPermission = await displayAlert;
-                    if (hasPermission)
+                    bool openSettings = await displayAlert;
+                    if (openSettings)
                         CrossPermissions.Current.OpenAppSettings();
 
                     return false;

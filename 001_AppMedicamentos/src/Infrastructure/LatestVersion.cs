@@ -28,8 +28,8 @@ namespace AppMedicamentos.Infrastructure
 
             try 
             {
-                var urlRuntimePlatform = await this.apiService.GetVersionStore(Device.RuntimePlatform);
-                var storeVersion = System.Version.Parse(urlRuntimePlatform);
+                var storeVersionText = await this.apiService.GetVersionStore(Device.RuntimePlatform);
+                var storeVersion = System.Version.Parse(storeVersionText);
 
                 if (storeVersion.CompareTo(Version.Parse(installedVersion)) > 0)
                 {

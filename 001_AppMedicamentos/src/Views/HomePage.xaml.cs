@@ -60,7 +60,7 @@ namespace AppMedicamentos.Views
 
                     var LsGetParameterByApi = mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.GET_PARAMETER_BY_API_ENABLED);
 
-                    var isCustomURL = LsGetParameterByApi.Equals("1") ? mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.HOME_BUY_MEDICINE_CUSTOM_URL) : await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.HOME_BUY_MEDICINE_CUSTOM_URL);
+                    var lsBuyMedicineCustomURL = LsGetParameterByApi.Equals("1") ? mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.HOME_BUY_MEDICINE_CUSTOM_URL) : await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.HOME_BUY_MEDICINE_CUSTOM_URL);
 
                     var lsCustomURL = mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.CUSTOM_PARAMETER_URL);
 

@@ -28,15 +28,15 @@ namespace AppMedicamentos.Views
             slyMainContent.Children.Clear();
             foreach(var formula in formulas)
             {
-                var test = new FormulaHeaderView()
+                var headerForm = new FormulaHeaderView()
                 {
                     IsOpenDetail = false,
                     DateFormula = formula.FormulaDate,
                     NumerFormulaText = formula.FormulaID,
                     NumerFormula = formula.FormulaID
                 };
-                test.ExpandButtonClicked += ExpandButton_Cliked;
-                slyMainContent.Children.Add(test);
+                headerForm.ExpandButtonClicked += ExpandButton_Cliked;
+                slyMainContent.Children.Add(headerForm);
             }
 
             CalculateHeigthForm(formulas.Count);
@@ -44,25 +44,25 @@ namespace AppMedicamentos.Views
 
     private void ExpandButton_Cliked(object sender, EventArgs e)
     {
-      var icon = (e as TappedEventArgs).Parameter as ListView;
-      if (!icon.Equals(listViewLasted))
+      var listView = (e as TappedEventArgs).Parameter as ListView;
+      if (!listView.Equals(listViewLasted))
       {
         // Just set the Tapped One to visible or not.
-        icon.IsVisible = !icon.IsVisible;
+        listView.IsVisible = !listView.IsVisible;
         if (listViewLasted != null && expandButtonLastest != null)
         {
           // Collapsing the Opened one.
-          listViewLasted.IsVisible = !icon.IsVisible;
+          listViewLasted.IsVisible = !listView.IsVisible;
           expandButtonLastest.RotateTo(360, 250);
         }
         expandButtonLastest = (ExpandButton)sender;
-        listViewLasted = icon;
+        listViewLasted = listView;
       }
       else
       {
         // Just set the Tapped One to visible or not.
-        icon.IsVisible = !icon.IsVisible;
-        listViewLasted = icon;
+        listView.IsVisible = !listView.IsVisible;
+        listViewLasted = listView;
       }
     }
 

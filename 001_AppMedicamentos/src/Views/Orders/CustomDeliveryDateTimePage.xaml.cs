@@ -57,8 +57,8 @@ namespace AppMedicamentos.Views.Orders
 
                     if (value.Equals("Cancelar"))
                     {
-                        var sender2 = (CustomPicker)((TappedEventArgs)e).Parameter;
-                        ddlDate.Text = sender2.Text;
+                        var picker = (CustomPicker)((TappedEventArgs)e).Parameter;
+                        ddlDate.Text = picker.Text;
                         return;
                     }
 
@@ -94,7 +94,7 @@ namespace AppMedicamentos.Views.Orders
             radioButtonsList = new List<RadioButton>();
             stlTimes.Children.Clear();
 
-            var framo = new Frame
+            var frame = new Frame
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.Start,
@@ -139,8 +139,8 @@ namespace AppMedicamentos.Views.Orders
                 mainstack.Children.Add(radioButton);
 
             }
-            framo.Content = mainstack;
-            stlTimes.Children.Add(framo);
+            frame.Content = mainstack;
+            stlTimes.Children.Add(frame);
             MessagesHelper.LoadActivityIndicator(false);
         }
 
@@ -183,12 +183,12 @@ namespace AppMedicamentos.Views.Orders
 
             mnuMainMenu.IsOrderVisible = IsOrderActive.Equals("1");
 
-            var IsTurnActive = mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.IsLocalConfig);
-            var IsTurnActiveFinal = IsTurnActive.Equals("1")
+            var IsLocalConfig = mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.IsLocalConfig);
+            var IsTurnActive = IsLocalConfig.Equals("1")
                 ? mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.IsTurnActive)
                 : await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.IsTurnActive);
 
-            mnuMainMenu.IsTurnVisible = IsTurnActiveFinal.Equals("1");
+            mnuMainMenu.IsTurnVisible = IsTurnActive.Equals("1");
         }
         #endregion
     }

@@ -187,17 +187,17 @@ namespace AppMedicamentos.Views.Orders
         }
 
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e) {
-            Grid grid_1 = (((TappedEventArgs)e).Parameter as Grid);
+            Grid grid = (((TappedEventArgs)e).Parameter as Grid);
             // Al seleccionar un Item diferente al aterior, contraemos lo abierto
-            if (!grid_1.Equals(gridLastest)) {
-                grid_1.IsVisible = !grid_1.IsVisible;
-                gridLastest.IsVisible = !grid_1.IsVisible;
+            if (!grid.Equals(gridLastest)) {
+                grid.IsVisible = !grid.IsVisible;
+                gridLastest.IsVisible = !grid.IsVisible;
                 expandButtonLastest.RotateTo(360);
                 expandButtonLastest = (ExpandButton)sender; //Actualizamos el btnExpand tocado
-                gridLastest = grid_1; // Actualizamos el grid actual que abrimos
+                gridLastest = grid; // Actualizamos el grid actual que abrimos
                 return;
             }
-            grid_1.IsVisible = !grid_1.IsVisible;
+            grid.IsVisible = !grid.IsVisible;
         }
         private async void TxtSearch_SearchButtonClicked(object sender, EventArgs e) {
             MessagesHelper.LoadActivityIndicator(true);

@@ -11,20 +11,20 @@ namespace AppMedicamentos.Views.Orders
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderMake2Page : ContentPage
     {
-        MainViewModel mainView;
+        MainViewModel mainViewModel;
 
         public OrderMake2Page()
         {
             InitializeComponent();
 
-            mainView = MainViewModel.GetInstance();
+            mainViewModel = MainViewModel.GetInstance();
 
             this.mnuMainMenu.SelectIconActive(EnumPages.OrderMake2);
         }
 
         private void ListView_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            List<AddressItemViewModel> collection = mainView.OrderMake2.AddressList2;
+            List<AddressItemViewModel> collection = mainViewModel.OrderMake2.AddressList2;
             var item = (AddressItemViewModel)e.Item;
 
             foreach (var ad in collection)
@@ -32,7 +32,7 @@ namespace AppMedicamentos.Views.Orders
                 if (ad.IdAddress.Equals(item.IdAddress))
                 {
                     ad.Selected = true;
-                    mainView.OrderMake2.SelectedAddress = ad;
+                    mainViewModel.OrderMake2.SelectedAddress = ad;
                 }
                 else
                 {
@@ -40,20 +40,20 @@ namespace AppMedicamentos.Views.Orders
                 }
             }
 
-            mainView.OrderMake2.AddressList2 = collection;
+            mainViewModel.OrderMake2.AddressList2 = collection;
 
-            mainView.OrderMake2.RefreshAddress(null);
+            mainViewModel.OrderMake2.RefreshAddress(null);
         }
 
         protected async override void OnAppearing()
         {
             base.OnAppearing();
 
-            string option = mainView.Parameters.GetValueByKey(EnumKeyConfigApp.MenuOrder);
+            string option = mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.MenuOrder);
             this.mnuMainMenu.IsOrderVisible = option.Equals("1");
 
-            option = mainView.Parameters.GetValueByKey(EnumKeyConfigApp.TestEnvironment);
-            option = option.Equals("1") ? mainView.Parameters.GetValueByKey(EnumKeyConfigApp.MenuTurn) : await mainView.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.MenuTurn);
+            option = mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.TestEnvironment);
+            option = option.Equals("1") ? mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.MenuTurn) : await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.MenuTurn);
             this.mnuMainMenu.IsTurnVisible = option.Equals("1");
         }
     }

@@ -31,8 +31,8 @@ namespace AppMedicamentos.Views.Orders
             mnuMainMenu.IsOrderVisible = MenuOrder.Equals("1") ? true : false;
 
             //Visibility boton adquirir turno
-            var TurnActive = mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.ParamActiveTemporal);
-            var activeTurns = TurnActive.Equals("1") ? mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.MenuTurn) : await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.MenuTurn);
+            var ParamActiveTemporal = mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.ParamActiveTemporal);
+            var activeTurns = ParamActiveTemporal.Equals("1") ? mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.MenuTurn) : await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.MenuTurn);
             mnuMainMenu.IsTurnVisible = activeTurns.Equals("1") ? true : false;
         }
 

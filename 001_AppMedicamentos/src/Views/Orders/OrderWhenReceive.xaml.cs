@@ -173,9 +173,9 @@ namespace AppMedicamentos.Views.Orders
             mnuMainMenu.IsOrderVisible = sncOrderTermUse.Equals("1");
 
             //Validar turnos
-            var sncTurnUseActive = mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.SncTurnUse);
-            var sncTurnUse = sncTurnUseActive.Equals("1") ? mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.SncTurnUseActive) : await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.SncTurnUseActive);
-            mnuMainMenu.IsTurnVisible = sncTurnUse.Equals("1");
+            var sncTurnUse = mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.SncTurnUse);
+            var sncTurnUseActive = sncTurnUse.Equals("1") ? mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.SncTurnUseActive) : await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.SncTurnUseActive);
+            mnuMainMenu.IsTurnVisible = sncTurnUseActive.Equals("1");
         }
     }
 }

@@ -59,10 +59,10 @@ namespace AppMedicamentos.Views.Orders
         {
             var identificationTypeList = mainViewModel.ThirdPeople.IdentificationTypes;
 
-            var toReturn = await MessagesHelper.ShowActionSheet(
+            var selectedOption = await MessagesHelper.ShowActionSheet(
                 identificationTypeList.Select(s => s.Description).ToArray());
 
-            switch (toReturn)
+            switch (selectedOption)
             {
                 case "Cancelar":
                     var ddl = (CustomPicker)((TappedEventArgs)e).Parameter;
@@ -71,7 +71,7 @@ namespace AppMedicamentos.Views.Orders
                 default:
                     mainViewModel.ThirdPeople.IdentificationTypesSelected =
                         identificationTypeList.FirstOrDefault(
-                            f => f.Description.Equals(toReturn));
+                            f => f.Description.Equals(selectedOption));
                     break;
             }
         }

@@ -28,8 +28,8 @@ namespace AppMedicamentos.Views.Security
             #endregion
 
             #region Valor-ParametroTurnoMedicoActivo
-            var value1 = mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.ParameterBoolConfigAutomationConfig);
-            var valueTurn = value1.Equals("1") ?
+            var valueUseLocal = mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.ParameterBoolConfigAutomationConfig);
+            var valueTurn = valueUseLocal.Equals("1") ?
                 mainViewModel.Parameters.GetValueByKey(EnumKeyConfigApp.ParameterBoolAutomationConfig) :
                 await mainViewModel.Parameters.GetValueByKeyFromApi(EnumKeyConfigApp.ParameterBoolAutomationConfig);
 

@@ -20,9 +20,9 @@ namespace AppMedicamentos.Views.Security
             frmIdentification.BackgroundColor = ColorMaster;
             frmIdentification.Opacity = 0.2;
 
-            Frame frmContent2 = txtIdentificationType.FindByName<Frame>("frmContent");
-            frmContent2.BackgroundColor = ColorMaster;
-            frmContent2.Opacity = 0.2;
+            Frame frmIdentificationType = txtIdentificationType.FindByName<Frame>("frmContent");
+            frmIdentificationType.BackgroundColor = ColorMaster;
+            frmIdentificationType.Opacity = 0.2;
         }
 
         #region Events

@@ -67,17 +67,17 @@ namespace AppMedicamentos.Views.Turns
             try
             {
                 var list = this.mainViewModel.TurnCreate.StateList;
-                string destinationResult = await MessagesHelper.ShowActionSheet(list.Select(s => s.Name).ToArray());
+                string selectedOption = await MessagesHelper.ShowActionSheet(list.Select(s => s.Name).ToArray());
 
                 // Se valida que el usuario haya seleccionado algún dato, ya que si da cancelar se devuelve el anterior value.
-                if (destinationResult.Equals("Cancelar"))
+                if (selectedOption.Equals("Cancelar"))
                 {
                     var dropDownList = (CustomPicker)((TappedEventArgs)e).Parameter;
                     ddlStates.Text = dropDownList.Text;
                 }
                 else
                 {
-                    this.mainViewModel.TurnCreate.SelectedState = list.FirstOrDefault(f => f.Name.Equals(destinationResult));
+                    this.mainViewModel.TurnCreate.SelectedState = list.FirstOrDefault(f => f.Name.Equals(selectedOption));
 
                     ddlCities.Text = string.Empty;
                     this.mainViewModel.TurnCreate.SelectedCity = null;
@@ -107,17 +107,17 @@ namespace AppMedicamentos.Views.Turns
 
                 if (list != null && list.Count > 0)
                 {
-                    string destinationResult = await MessagesHelper.ShowActionSheet(list.Select(s => s.Name).ToArray());
+                    string selectedOption = await MessagesHelper.ShowActionSheet(list.Select(s => s.Name).ToArray());
 
                     // Se valida que el usuario haya seleccionado algún dato, ya que si da cancelar se devuelve el anterior value.
-                    if (destinationResult.Equals("Cancelar"))
+                    if (selectedOption.Equals("Cancelar"))
                     {
                         var dropDownList = (CustomPicker)((TappedEventArgs)e).Parameter;
                         ddlCities.Text = dropDownList.Text;
                     }
                     else
                     {
-                        this.mainViewModel.TurnCreate.SelectedCity = list.FirstOrDefault(f => f.Name.Equals(destinationResult));
+                        this.mainViewModel.TurnCreate.SelectedCity = list.FirstOrDefault(f => f.Name.Equals(selectedOption));
 
                         ddlEps.Text = string.Empty;
                         this.mainViewModel.TurnCreate.SelectedEPS = null;
@@ -151,18 +151,18 @@ namespace AppMedicamentos.Views.Turns
                 
                 if (list != null && list.Count > 0)
                 {
-                    string destinationResult = await MessagesHelper.ShowActionSheet(list.Select(s => s.EpsName).ToArray());
+                    string selectedOption = await MessagesHelper.ShowActionSheet(list.Select(s => s.EpsName).ToArray());
 
 
                     // Se valida que el usuario haya seleccionado algún dato, ya que si da cancelar se devuelve el anterior value.
-                    if (destinationResult.Equals("Cancelar"))
+                    if (selectedOption.Equals("Cancelar"))
                     {
                         var dropDownList = (CustomPicker)((TappedEventArgs)e).Parameter;
                         ddlEps.Text = dropDownList.Text;
                     }
                     else
                     {
-                        this.mainViewModel.TurnCreate.SelectedEPS = list.FirstOrDefault(f => f.EpsName.Equals(destinationResult));
+                        this.mainViewModel.TurnCreate.SelectedEPS = list.FirstOrDefault(f => f.EpsName.Equals(selectedOption));
                     }
 
                 }
